@@ -1,0 +1,12 @@
+namespace PriveTec.Inputs
+{
+	/// <summary>
+	/// Implemented by anything that reacts to the hardware back button.
+	/// </summary>
+	public interface IHardwareButtonListener
+	{
+		#region Methods
+		void BackButton();
+		#endregion
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour; Awake is empty.
+/// </summary>
+public class SGCloseFunction : MonoBehaviour
+{
+    void Awake()
+    {
+    }
+}

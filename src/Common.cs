@@ -57,15 +57,6 @@ public enum SGServer_PaymentService
 }
 
 /// <summary>
-/// ビルドの種類
-/// </summary>
-public enum VersionMode
-{
-    Debug = 1,
-    Release = 2,
-}
-
-/// <summary>
 /// 通信結果のデリゲート
 /// </summary>
 public delegate void BoolWWWCallback(bool ok, WWW www);

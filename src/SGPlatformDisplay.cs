@@ -1,4 +1,5 @@
 using UnityEngine;
+using SG = RENNOTIA;
 
 public class SGPlatformDisplay : MonoBehaviour {
 	[SerializeField] PlatformList platform = PlatformList.None;

@@ -40,7 +40,7 @@ namespace RENNOTIA
                 mComponent.TextUnlock.text = SGTextConst.S(1115);
             }
 
-            if (SGTextConst.Language != Language_TYPE.language_TYPE_en)
+            if (SGTextConst.Language != ESGLanguage.EN)
             {
                 mComponent.ImageRestEN.gameObject.SetActive(false);
                 mComponent.ImageRestTW.gameObject.SetActive(true);

@@ -90,7 +90,7 @@ namespace RENNOTIA
             {
                 Action action = null;
 
-                if (_PaymentService == SGServer_PaymentService.PAYMENT)
+                if (_PaymentService == SGServer_PaymentService.PAYSAVE)
                 {
                     action = () => 
                     { 

@@ -94,6 +94,7 @@ namespace RENNOTIA
     public enum SGUResult
     {
         RESULT_OK = 0,
+        RESULT_SUCCESS = RESULT_OK,
         RESULT_NO_NEED,
         RESULT_FAIL,
         RESULT_CANCELLED,

@@ -100,13 +100,14 @@ namespace RENNOTIA
     {
         Default = 0,
         CloseRestUI = 1,
+        PlayRest,
     }
 
     /// <summary>
     /// ログインアカウントデリゲート
     /// </summary>
     /// <param name="member"></param>
-    public delegate void AccountAction(SGMember member);
+    public delegate void AccountAction(SGMemberInfo member);
 
     /// <summary>
     /// ダイアログデリゲート

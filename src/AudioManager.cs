@@ -1,0 +1,77 @@
+// Stand-in for the game's AudioManager: the background music and the characters' voices.
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AudioManager : MonoBehaviour
+{
+    private static AudioManager s_instance;
+
+    [SerializeField]
+    private AudioSource m_backgroundSource;
+
+    private Coroutine m_fade;
+
+    private readonly Dictionary<VoiceOverCharacterSource, AudioSource> m_voiceSources = new Dictionary<VoiceOverCharacterSource, AudioSource>();
+
+    public static AudioManager GetInstance()
+    {
+        if (s_instance == null)
+            s_instance = FindObjectOfType<AudioManager>();
+        return s_instance;
+    }
+
+    private void Awake()
+    {
+        s_instance = this;
+        if (m_backgroundSource == null)
+            m_backgroundSource = gameObject.AddComponent<AudioSource>();
+    }
+
+    /// <summary>Switches the looping background music to clip, fading it in over fadeTime seconds.</summary>
+    public void PlayBackgroundSound(AudioClip clip, float fadeTime)
+    {
+        if (clip == null)
+            return;
+        if (m_fade != null)
+            StopCoroutine(m_fade);
+        m_backgroundSource.Stop();
+        m_backgroundSource.clip = clip;
+        m_backgroundSource.loop = true;
+        m_backgroundSource.volume = 0;
+        m_backgroundSource.Play();
+        m_fade = StartCoroutine(FadeInBackground(fadeTime));
+    }
+
+    private IEnumerator FadeInBackground(float fadeTime)
+    {
+        for (float t = 0; t < fadeTime; t += Time.deltaTime)
+        {
+            m_backgroundSource.volume = t / fadeTime;
+            yield return null;
+        }
+        m_backgroundSource.volume = 1;
+    }
+
+    /// <summary>Plays clip in the voice of source after delay seconds.</summary>
+    public void PlayVoice(AudioClip clip, float delay, VoiceOverCharacterSource source)
+    {
+        if (clip == null)
+            return;
+        AudioSource voice;
+        if (!m_voiceSources.TryGetValue(source, out voice) || voice == null)
+        {
+            voice = gameObject.AddComponent<AudioSource>();
+            m_voiceSources[source] = voice;
+        }
+        StartCoroutine(PlayVoiceDelayed(voice, clip, delay));
+    }
+
+    private IEnumerator PlayVoiceDelayed(AudioSource voice, AudioClip clip, float delay)
+    {
+        if (delay > 0)
+            yield return new WaitForSeconds(delay);
+        voice.clip = clip;
+        voice.Play();
+    }
+}

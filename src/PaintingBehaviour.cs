@@ -1,0 +1,32 @@
+// Stand-in for the game's PaintingBehaviour: the easel's canvas and its choice of pictures.
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PaintingBehaviour : MonoBehaviour
+{
+    [SerializeField]
+    private Renderer m_canvas;
+
+    [SerializeField]
+    private Text m_title;
+
+    [SerializeField]
+    private Text m_content;
+
+    private Texture2D[] m_textures;
+
+    /// <summary>
+    /// Keeps the pictures to paint, puts the first one on the canvas and shows the title and
+    /// content texts.
+    /// </summary>
+    public void SetTextures(Texture2D[] textures, string title, string content)
+    {
+        m_textures = textures;
+        if (m_canvas != null && textures.Length > 0)
+            m_canvas.material.mainTexture = textures[0];
+        if (m_title != null)
+            m_title.text = title;
+        if (m_content != null)
+            m_content.text = content;
+    }
+}

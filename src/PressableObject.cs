@@ -1,0 +1,37 @@
+// Stand-in for the game's PressableObject: a world object that reacts to a tap.
+using UnityEngine;
+
+/// <summary>
+/// World object that can be tapped: a pointer released over it as a button calls Clicked, unless
+/// world input is suspended.
+/// </summary>
+public class PressableObject : MonoBehaviour, IInteractable
+{
+    public virtual bool HasActiveInteraction()
+    {
+        return false;
+    }
+
+    public virtual void OnPointerDown(InputManager.MyTouch touch)
+    {
+    }
+
+    public virtual void OnPointerDrag(InputManager.MyTouch touch)
+    {
+    }
+
+    public virtual void OnPointerUp(InputManager.MyTouch touch)
+    {
+    }
+
+    public virtual void OnPointerUpAsButton(InputManager.MyTouch touch)
+    {
+        WorldInteractionManager world = WorldInteractionManager.GetInstance();
+        if (world == null || !world.SuspendInput)
+            Clicked();
+    }
+
+    public virtual void Clicked()
+    {
+    }
+}

@@ -1,0 +1,18 @@
+// Missing game class rebuilt from its callers: one tab of the events panel.
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SGActivityToggle : MonoBehaviour
+{
+    public Toggle SGToggle;
+    public GameObject NewMark;
+
+    /// <summary>
+    /// Shows the "new" mark until the activity has been looked at.
+    /// </summary>
+    public void OnChangeState(bool looked)
+    {
+        if (NewMark != null)
+            NewMark.SetActive(!looked);
+    }
+}

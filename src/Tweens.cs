@@ -1,0 +1,63 @@
+// Stand-in for the game's Tweens: moves transforms over time with easing.
+using System;
+using System.Collections;
+using UnityEngine;
+
+public static class Tweens
+{
+    public enum EasingMode
+    {
+        linear,
+        outQuad
+    }
+
+    /// <summary>Runs the tweens of one object, so they stop with it.</summary>
+    public class TweenRunner : MonoBehaviour
+    {
+    }
+
+    public static void PlayTweenPosition(Transform target, Vector3 to, float duration, EasingMode easing, Action onComplete = null)
+    {
+        PlayTweenPosition(target, to, 0, duration, easing, onComplete);
+    }
+
+    /// <summary>
+    /// Moves target to the position after delay seconds, over duration seconds, then calls
+    /// onComplete.
+    /// </summary>
+    public static void PlayTweenPosition(Transform target, Vector3 to, float delay, float duration, EasingMode easing, Action onComplete = null)
+    {
+        TweenRunner runner = target.GetComponent<TweenRunner>();
+        if (runner == null)
+            runner = target.gameObject.AddComponent<TweenRunner>();
+        runner.StartCoroutine(MovePosition(target, to, delay, duration, easing, onComplete));
+    }
+
+    private static IEnumerator MovePosition(Transform target, Vector3 to, float delay, float duration, EasingMode easing, Action onComplete)
+    {
+        if (delay > 0)
+            yield return new WaitForSeconds(delay);
+
+        Vector3 from = target.position;
+        for (float t = 0; t < duration; t += Time.deltaTime)
+        {
+            target.position = Vector3.LerpUnclamped(from, to, Ease(t / duration, easing));
+            yield return null;
+        }
+
+        target.position = to;
+        if (onComplete != null)
+            onComplete();
+    }
+
+    private static float Ease(float t, EasingMode easing)
+    {
+        switch (easing)
+        {
+            case EasingMode.outQuad:
+                return t * (2 - t);
+            default:
+                return t;
+        }
+    }
+}

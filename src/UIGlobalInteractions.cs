@@ -1,0 +1,17 @@
+// Missing game class rebuilt from its callers: app-wide UI keys.
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Raises OnPressedEscape when the back key (Escape) goes down.
+/// </summary>
+public class UIGlobalInteractions : Singleton<UIGlobalInteractions>
+{
+    public event Action OnPressedEscape;
+
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Escape) && OnPressedEscape != null)
+            OnPressedEscape();
+    }
+}

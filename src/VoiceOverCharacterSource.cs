@@ -1,0 +1,6 @@
+// Stand-in for the game's VoiceOverCharacterSource: who speaks a voice clip.
+public enum VoiceOverCharacterSource
+{
+    Miffy,
+    Snuffy
+}

@@ -1,0 +1,25 @@
+// Stand-in for the game's WakingUpManager: whether the character sleeps, wakes or is up.
+using UnityEngine;
+
+public class WakingUpManager : MonoBehaviour
+{
+    public enum SleepingState
+    {
+        Awake,
+        Sleeping,
+        WakingUp
+    }
+
+    [SerializeField]
+    private SleepingState m_state = SleepingState.Awake;
+
+    public SleepingState State
+    {
+        get { return m_state; }
+    }
+
+    public void SetSleepingState(SleepingState state)
+    {
+        m_state = state;
+    }
+}

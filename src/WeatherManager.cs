@@ -1,0 +1,24 @@
+// Stand-in for the game's WeatherManager: holds the weather and announces its changes.
+using System;
+using UnityEngine;
+
+public class WeatherManager : MonoBehaviour
+{
+    public event Action<WeatherState> StateChanged;
+
+    [SerializeField]
+    private WeatherState m_state = WeatherState.Sun;
+
+    public WeatherState State
+    {
+        get { return m_state; }
+        set
+        {
+            if (m_state == value)
+                return;
+            m_state = value;
+            if (StateChanged != null)
+                StateChanged(value);
+        }
+    }
+}

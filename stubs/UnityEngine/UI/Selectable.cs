@@ -1,0 +1,293 @@
+// Stand-in for Unity's UI controls: Selectable, ColorBlock, Button, Toggle, ToggleGroup, Slider, InputField and Dropdown.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [Serializable]
+    public struct ColorBlock
+    {
+        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
+        public float colorMultiplier, fadeDuration;
+        public static ColorBlock defaultColorBlock => new ColorBlock
+        {
+            normalColor = new Color(1, 1, 1), highlightedColor = new Color(0.96f, 0.96f, 0.96f), pressedColor = new Color(0.78f, 0.78f, 0.78f),
+            selectedColor = new Color(0.96f, 0.96f, 0.96f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1f, fadeDuration = 0.1f
+        };
+    }
+
+    /// <summary>Base of the controls: tracks pointer and selection state and shows it through DoStateTransition.</summary>
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    {
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
+
+        [SerializeField] Transition m_Transition = Transition.ColorTint;
+        [SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
+        [SerializeField] bool m_Interactable = true;
+        [SerializeField] Graphic m_TargetGraphic;
+        bool isPointerInside, isPointerDown, hasSelection;
+
+        public Transition transition { get => m_Transition; set { m_Transition = value; OnSetProperty(); } }
+        public ColorBlock colors { get => m_Colors; set { m_Colors = value; OnSetProperty(); } }
+        public Graphic targetGraphic { get => m_TargetGraphic; set { m_TargetGraphic = value; OnSetProperty(); } }
+        public Image image { get => m_TargetGraphic as Image; set => targetGraphic = value; }
+        public bool interactable
+        {
+            get => m_Interactable;
+            set
+            {
+                if (m_Interactable == value) return;
+                m_Interactable = value;
+                if (!value && EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject)
+                    EventSystem.current.SetSelectedGameObject(null);
+                OnSetProperty();
+            }
+        }
+
+        public virtual bool IsInteractable() => m_Interactable;
+
+        protected SelectionState currentSelectionState =>
+            !IsInteractable() ? SelectionState.Disabled : isPointerDown ? SelectionState.Pressed : hasSelection ? SelectionState.Selected
+            : isPointerInside ? SelectionState.Highlighted : SelectionState.Normal;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            if (m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>();
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            isPointerDown = isPointerInside = false;
+            DoStateTransition(currentSelectionState, true);
+        }
+
+        protected override void OnDisable()
+        {
+            isPointerDown = isPointerInside = hasSelection = false;
+            DoStateTransition(currentSelectionState, true);
+            base.OnDisable();
+        }
+
+        void OnSetProperty() { if (IsActive()) DoStateTransition(currentSelectionState, false); }
+        void Evaluate(BaseEventData e) { if (IsActive() && IsInteractable()) DoStateTransition(currentSelectionState, false); }
+
+        protected virtual void DoStateTransition(SelectionState state, bool instant)
+        {
+            if (!gameObject.activeInHierarchy || m_Transition != Transition.ColorTint || m_TargetGraphic == null) return;
+            Color c = state switch
+            {
+                SelectionState.Highlighted => m_Colors.highlightedColor,
+                SelectionState.Pressed => m_Colors.pressedColor,
+                SelectionState.Selected => m_Colors.selectedColor,
+                SelectionState.Disabled => m_Colors.disabledColor,
+                _ => m_Colors.normalColor,
+            };
+            m_TargetGraphic.CrossFadeColor(c * m_Colors.colorMultiplier, instant ? 0f : m_Colors.fadeDuration, true, true);
+        }
+
+        public virtual void Select()
+        {
+            if (EventSystem.current != null && !EventSystem.current.alreadySelecting) EventSystem.current.SetSelectedGameObject(gameObject);
+        }
+
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            if (IsInteractable() && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject, eventData);
+            isPointerDown = true;
+            Evaluate(eventData);
+        }
+        public virtual void OnPointerUp(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            isPointerDown = false;
+            Evaluate(eventData);
+        }
+        public virtual void OnPointerEnter(PointerEventData eventData) { isPointerInside = true; Evaluate(eventData); }
+        public virtual void OnPointerExit(PointerEventData eventData) { isPointerInside = false; Evaluate(eventData); }
+        public virtual void OnSelect(BaseEventData eventData) { hasSelection = true; Evaluate(eventData); }
+        public virtual void OnDeselect(BaseEventData eventData) { hasSelection = false; Evaluate(eventData); }
+    }
+
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+
+        void Press() { if (IsActive() && IsInteractable()) m_OnClick.Invoke(); }
+        public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) Press(); }
+        public virtual void OnSubmit(BaseEventData eventData) => Press();
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+        public Graphic graphic;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        [SerializeField] ToggleGroup m_Group;
+        [SerializeField] bool m_IsOn;
+
+        public bool isOn { get => m_IsOn; set => Set(value, true); }
+        public ToggleGroup group { get => m_Group; set { SetToggleGroup(value, true); } }
+
+        protected override void OnEnable() { base.OnEnable(); SetToggleGroup(m_Group, false); }
+        protected override void OnDisable() { if (m_Group != null) m_Group.UnregisterToggle(this); base.OnDisable(); }
+
+        void SetToggleGroup(ToggleGroup newGroup, bool notify)
+        {
+            if (m_Group != null) m_Group.UnregisterToggle(this);
+            if (IsActive()) newGroup?.RegisterToggle(this);
+            m_Group = newGroup;
+            if (newGroup != null && m_IsOn && IsActive()) newGroup.NotifyToggleOn(this, notify);
+        }
+
+        internal void Set(bool value, bool sendCallback)
+        {
+            if (m_IsOn == value) return;
+            m_IsOn = value;
+            if (m_Group != null && IsActive() && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
+            {
+                m_IsOn = true;
+                m_Group.NotifyToggleOn(this, sendCallback);
+            }
+            if (sendCallback) onValueChanged.Invoke(m_IsOn);
+        }
+
+        void InternalToggle() { if (IsActive() && IsInteractable()) isOn = !isOn; }
+        public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) InternalToggle(); }
+        public virtual void OnSubmit(BaseEventData eventData) => InternalToggle();
+    }
+
+    /// <summary>Keeps at most one of its toggles on.</summary>
+    public class ToggleGroup : UIBehaviour
+    {
+        [SerializeField] bool m_AllowSwitchOff;
+        readonly List<Toggle> m_Toggles = new List<Toggle>();
+        public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
+
+        internal void RegisterToggle(Toggle t) { if (!m_Toggles.Contains(t)) m_Toggles.Add(t); }
+        internal void UnregisterToggle(Toggle t) => m_Toggles.Remove(t);
+        public bool AnyTogglesOn() => m_Toggles.Any(t => t.isOn);
+
+        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        {
+            foreach (var t in m_Toggles.ToArray())
+                if (t != toggle) t.Set(false, sendCallback);
+        }
+
+        /// <summary>Without switch-off, one toggle must be on: the first registered one if none is.</summary>
+        protected override void Start()
+        {
+            base.Start();
+            var on = m_Toggles.Where(t => t.isOn).ToList();
+            if (on.Count > 1) NotifyToggleOn(on[0]);
+            else if (on.Count == 0 && !m_AllowSwitchOff && m_Toggles.Count > 0) m_Toggles[0].isOn = true;
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+        [SerializeField] float m_MinValue;
+        [SerializeField] float m_MaxValue = 1f;
+        [SerializeField] bool m_WholeNumbers;
+        [SerializeField] protected float m_Value;
+        [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
+        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
+        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
+        public virtual float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
+
+        float ClampValue(float v)
+        {
+            v = Mathf.Clamp(v, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
+            return m_WholeNumbers ? Mathf.Round(v) : v;
+        }
+
+        protected virtual void Set(float input, bool sendCallback)
+        {
+            float v = ClampValue(input);
+            if (m_Value == v) return;
+            m_Value = v;
+            if (sendCallback) m_OnValueChanged.Invoke(v);
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
+        [SerializeField] protected Text m_TextComponent;
+        [SerializeField] protected string m_Text = string.Empty;
+        [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+
+        public Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
+        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public string text
+        {
+            get => m_Text;
+            set
+            {
+                value ??= string.Empty;
+                if (m_Text == value) return;
+                m_Text = value;
+                UpdateLabel();
+                m_OnValueChanged.Invoke(m_Text);
+            }
+        }
+
+        protected override void OnEnable() { base.OnEnable(); UpdateLabel(); }
+        void UpdateLabel() { if (m_TextComponent != null) m_TextComponent.text = m_Text; }
+    }
+
+    public class Dropdown : Selectable
+    {
+        [Serializable]
+        public class OptionData
+        {
+            [SerializeField] string m_Text;
+            public OptionData() { }
+            public OptionData(string text) { m_Text = text; }
+            public string text { get => m_Text; set => m_Text = value; }
+        }
+        [Serializable] public class DropdownEvent : UnityEvent<int> { }
+
+        [SerializeField] Text m_CaptionText;
+        [SerializeField] List<OptionData> m_Options = new List<OptionData>();
+        [SerializeField] int m_Value;
+        [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
+
+        public Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
+        public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
+        public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public int value { get => m_Value; set => Set(value, true); }
+
+        void Set(int v, bool sendCallback)
+        {
+            if (v == m_Value || m_Options.Count == 0) return;
+            m_Value = Mathf.Clamp(v, 0, m_Options.Count - 1);
+            RefreshShownValue();
+            if (sendCallback) m_OnValueChanged.Invoke(m_Value);
+        }
+
+        public void RefreshShownValue()
+        {
+            var data = m_Options.Count > 0 && m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value] : null;
+            if (m_CaptionText != null) m_CaptionText.text = data != null && data.text != null ? data.text : string.Empty;
+        }
+
+        public void AddOptions(List<OptionData> list) { m_Options.AddRange(list); RefreshShownValue(); }
+        public void AddOptions(List<string> list) { foreach (var s in list) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
+        public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
+
+        protected override void Start() { base.Start(); RefreshShownValue(); }
+    }
+}

@@ -1,4 +1,5 @@
 // Stand-in for the game's SceneTransitionManager: carries a SceneTransitionContext over scene loads.
+using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -21,8 +22,9 @@ public class SceneTransitionManager : Singleton<SceneTransitionManager>
     }
 
     /// <summary>
-    /// Keeps the context until the main scene is next loaded, then applies it once. Set before a
-    /// scene change (to the painting scene, or back to the splash scene on logout).
+    /// Keeps the context until the main scene is next loaded, then applies it once, in the frame
+    /// after the load so that the scene's objects are set up. Set before a scene change (to the
+    /// painting scene, or back to the splash scene on logout).
     /// </summary>
     public void SetContext(SceneTransitionContext context)
     {
@@ -31,10 +33,16 @@ public class SceneTransitionManager : Singleton<SceneTransitionManager>
 
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        if (scene.name != MAIN_SCENE || m_context == null)
-            return;
+        if (scene.name == MAIN_SCENE && m_context != null)
+            StartCoroutine(ApplyContext());
+    }
+
+    private IEnumerator ApplyContext()
+    {
+        yield return null;
         SceneTransitionContext context = m_context;
         m_context = null;
-        context.Apply();
+        if (context != null)
+            context.Apply();
     }
 }

@@ -170,16 +170,17 @@ namespace RENNOTIA
                 item.Content.text = data.Content;
                 string imageURL = data.ImageURL;
                 item.ImageNews.gameObject.SetActive(!string.IsNullOrEmpty(imageURL));
-                if (!string.IsNullOrEmpty(imageURL))
-                {
-                    item.EventImage.Download(imageURL);
-                }
                 string eventURL = data.EventURL;
                 item.OpenURL.gameObject.SetActive(!string.IsNullOrEmpty(eventURL));
                 item.OpenURL.SetCallback(() => SGSingleton<SGUSDKCallback>.Get.OpenWebView(eventURL));
                 item.ToggleContent.SetCallback((isOn) =>
                 {
                     item.PageToggleContent.OnToggle();
+                    //  the picture is fetched the first time the entry opens
+                    if (item.EventImage.gameObject.activeInHierarchy && string.IsNullOrEmpty(item.EventImage.ImageURL))
+                    {
+                        item.EventImage.Download(imageURL);
+                    }
                     mNews.NewsRearrage.OnRearrange();
                 });
                 items.Add(item);

@@ -17,12 +17,9 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem) { currentInputModule = eventSystem != null ? eventSystem.GetComponent<BaseInputModule>() : null; }
-        public BaseInputModule currentInputModule { get; }
-        public GameObject selectedObject { get; set; }
+        public BaseEventData(EventSystem eventSystem) { }
         public bool used { get; private set; }
         public void Use() { used = true; }
-        public void Reset() { used = false; }
     }
 
     public class PointerEventData : BaseEventData
@@ -31,13 +28,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public InputButton button { get; set; } = InputButton.Left;
         public Vector2 position { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public Vector2 delta { get; set; }
-        public int pointerId { get; set; }
-        public int clickCount { get; set; }
-        public float clickTime { get; set; }
-        public bool eligibleForClick { get; set; }
-        public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
     }
 
@@ -65,10 +55,7 @@ namespace UnityEngine.EventSystems
         protected override void OnDisable() { s_Systems.Remove(this); base.OnDisable(); }
     }
 
-    public abstract class BaseInputModule : UIBehaviour
-    {
-        protected EventSystem eventSystem => GetComponent<EventSystem>();
-    }
+    public abstract class BaseInputModule : UIBehaviour { }
 
     public class StandaloneInputModule : BaseInputModule { }
 

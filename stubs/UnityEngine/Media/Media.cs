@@ -55,6 +55,7 @@ namespace UnityEngine
 
     public static class AudioListener
     {
+        static AudioListener() { StandIn.Player.OnReset += () => { pause = false; volume = 1f; }; }
         public static bool pause { get; set; }
         public static float volume { get; set; } = 1f;
     }

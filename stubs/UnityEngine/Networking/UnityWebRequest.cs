@@ -57,10 +57,7 @@ namespace UnityEngine.Networking
         public bool isHttpError => Result != null && Result.Code >= 400;
         public void Dispose() { }
     }
-}
 
-namespace UnityEngine.Networking
-{
     /// <summary>Done as soon as its request's transfer has finished (checked when isDone is read, e.g. by the coroutine waiting on it).</summary>
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Renderer, MeshRenderer, SpriteRenderer, Camera and RectTransformUtility (no drawing; UI space is screen space).
-using System.Collections.Generic;
+using System;
 
 namespace UnityEngine
 {
@@ -35,20 +35,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-
-
         /// <summary>The first enabled camera tagged MainCamera.</summary>
-        public static Camera main
-        {
-            get
-            {
-                Camera best = null;
-                foreach (var c in Object.FindObjectsOfType<Camera>())
-                    if (c.isActiveAndEnabled && c.gameObject.CompareTag("MainCamera") && best == null) best = c;
-                return best;
-            }
-        }
-
+        public static Camera main => Array.Find(FindObjectsOfType<Camera>(), c => c.isActiveAndEnabled && c.gameObject.CompareTag("MainCamera"));
         public Vector3 WorldToScreenPoint(Vector3 position) => position;
     }
 

@@ -30,7 +30,6 @@ namespace UnityEngine.UI
         public virtual Texture mainTexture => m_Material != null ? m_Material.mainTexture : null;
         public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
         public RectTransform rectTransform => transform as RectTransform;
-        public Canvas canvas => GetComponentInParent<Canvas>();
         /// <summary>True once geometry or material changed since the last rebuild (there is no renderer to rebuild for).</summary>
         public bool isDirty { get; protected set; }
 

@@ -34,7 +34,6 @@ namespace UnityEngine.UI
         public Transition transition { get => m_Transition; set { m_Transition = value; OnSetProperty(); } }
         public ColorBlock colors { get => m_Colors; set { m_Colors = value; OnSetProperty(); } }
         public Graphic targetGraphic { get => m_TargetGraphic; set { m_TargetGraphic = value; OnSetProperty(); } }
-        public Image image { get => m_TargetGraphic as Image; set => targetGraphic = value; }
         public bool interactable
         {
             get => m_Interactable;
@@ -129,7 +128,6 @@ namespace UnityEngine.UI
     public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
-        public Graphic graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] ToggleGroup m_Group;
         [SerializeField] bool m_IsOn;
@@ -268,14 +266,19 @@ namespace UnityEngine.UI
         public Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
         public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public int value { get => m_Value; set => Set(value, true); }
-
-        void Set(int v, bool sendCallback)
+        /// <summary>Clamped to the options; a change refreshes the caption and raises onValueChanged.</summary>
+        public int value
         {
-            if (v == m_Value || m_Options.Count == 0) return;
-            m_Value = Mathf.Clamp(v, 0, m_Options.Count - 1);
-            RefreshShownValue();
-            if (sendCallback) m_OnValueChanged.Invoke(m_Value);
+            get => m_Value;
+            set
+            {
+                if (m_Options.Count == 0) return;
+                value = Mathf.Clamp(value, 0, m_Options.Count - 1);
+                if (value == m_Value) return;
+                m_Value = value;
+                RefreshShownValue();
+                m_OnValueChanged.Invoke(m_Value);
+            }
         }
 
         public void RefreshShownValue()
@@ -284,9 +287,6 @@ namespace UnityEngine.UI
             if (m_CaptionText != null) m_CaptionText.text = data != null && data.text != null ? data.text : string.Empty;
         }
 
-        public void AddOptions(List<OptionData> list) { m_Options.AddRange(list); RefreshShownValue(); }
-        public void AddOptions(List<string> list) { foreach (var s in list) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
 
         protected override void Start() { base.Start(); RefreshShownValue(); }
     }

@@ -328,36 +328,16 @@ namespace RENNOTIA
             loadProtected();
         }
 
+        //  the switch limits the edited day (the first play choice) or lifts its limit
         void onTimeControl(bool isOn)
         {
             if (mLoading)
             {
                 return;
             }
-            UIUserCenterComponentProtected p = mProtected;
             mPlaySlider.interactable = isOn;
             mRestSlider.interactable = isOn;
-            if (!isOn)
-            {
-                //  no limit on any day
-                foreach (TTimeControl tc in SGTimeData.RestTime.TimeControl)
-                {
-                    tc.PlayTime = TimeSpan.Zero;
-                    restartPlay(tc);
-                }
-                mLoading = true;
-                mPlaySlider.value = 0;
-                mLoading = false;
-                SGTimeData.SaveRestTime();
-            }
-            else if (mPlaySlider.value == 0)
-            {
-                mPlaySlider.value = 1;
-            }
-            else
-            {
-                saveTimeControl();
-            }
+            mPlaySlider.value = isOn ? Mathf.Max(1, mPlaySlider.value) : 0;
         }
 
         //  the edited day's play and rest time from the sliders; its play period starts anew

@@ -31,7 +31,7 @@ namespace Game.Tests
             for (int i = 0; i < frames && !done(); i++)
             {
                 Player.Tick(1f / 30);
-                if (!done()) System.Threading.Thread.Sleep(5);
+                if (!done()) System.Threading.Thread.Sleep(15);
             }
             return done();
         }

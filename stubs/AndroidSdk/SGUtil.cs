@@ -9,13 +9,19 @@ using UnityEngine;
 namespace com.sg.util
 {
     /// <summary>
-    /// Answers one frame later with messages to the "(sgutil_callback)" object: a guest account kept in a file under
+    /// Answers one frame later (login: once SignInSeconds have passed) with messages to the "(sgutil_callback)" object: a guest account kept in a file under
     /// the data path, products and channel names from SGUtilData.json, billing that answers unpaid.
     /// </summary>
     public static class SGUtil
     {
         /// <summary>Only a test sets this: buy then pays and the order is delivered through GetOrderState.</summary>
         public static bool PayForTests;
+
+        /// <summary>
+        /// Engine seconds (unscaled) the device's sign-in screen takes before login answers; 0, the default, answers
+        /// on the next frame. A test sets it to play a user who takes that long to sign in.
+        /// </summary>
+        public static float SignInSeconds;
 
         private const string CALLBACK_OBJECT = "(sgutil_callback)";
         private const string ACCOUNT_FILE = "sgutil_account.json";
@@ -125,7 +131,30 @@ namespace com.sg.util
                 saveAccount(acc);
                 Debug.Log("SGUtil created guest account " + acc.Account);
             }
+            if (SignInSeconds > 0f)
+            {
+                GameObject screen = new GameObject("(sgutil_signin)");
+                GameObject.DontDestroyOnLoad(screen);
+                SignInScreen s = screen.AddComponent<SignInScreen>();
+                s.Due = Time.realtimeSinceStartup + SignInSeconds;
+                s.Done = () => signIn(acc);
+                return;
+            }
             signIn(acc);
+        }
+
+        /// <summary>The device's sign-in screen: the guest continues once its time is up.</summary>
+        private class SignInScreen : MonoBehaviour
+        {
+            public float Due;
+            public Action Done;
+
+            private void Update()
+            {
+                if (Time.realtimeSinceStartup < Due) return;
+                Destroy(gameObject);
+                Done();
+            }
         }
 
         public static void recover(object activity, string token)

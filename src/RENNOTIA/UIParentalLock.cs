@@ -91,11 +91,11 @@ namespace RENNOTIA
         }
 
         /// <summary>
-        /// The short delay lets the pressed color show before the check.
+        /// The short delay lets the pressed color show before the check; real time, as the settings dialog that opens the gate pauses the game.
         /// </summary>
         private IEnumerator waitCheckResult()
         {
-            yield return new WaitForSeconds(0.2f);
+            yield return new WaitForSecondsRealtime(0.2f);
             // A wrong tap reshuffles and restarts from the first digit.
             if (randomNumbers[numIndex] == selectedIndex)
             {

@@ -42,8 +42,6 @@ public class NavigatorBehaviour : MonoBehaviour
 
     public float GetRelativeSpeed()
     {
-        // Relative speed stays 1 while moving, because Update sets currentSpeed to speedWalking
-        // every frame.
         return currentSpeed / speedWalking;
     }
 
@@ -149,7 +147,7 @@ public class NavigatorBehaviour : MonoBehaviour
     {
         if (Moving)
         {
-            currentSpeed = speedWalking;
+            currentSpeed = targetSpeed;
 
             float distanceToWaypoint = Vector3.Distance(transform.position, waypoints[currentWaypoint]);
             bool arrivedAtDestination = false;

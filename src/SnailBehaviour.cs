@@ -10,7 +10,7 @@ public class SnailBehaviour : PressableObject
     /// Starts hidden, so the snail first comes out once the 4.5 second timer runs out.
     /// </summary>
     private SnailState m_state = SnailState.Hiding;
-    private SnailState m_prevState = SnailState.Hiding;
+    private SnailState m_prevState = SnailState.Idle;
 
     [SerializeField]
     private Animator m_animator;
@@ -36,7 +36,7 @@ public class SnailBehaviour : PressableObject
         {
             m_animationListener.BeginMove += () =>
             {
-                if (m_state == SnailState.Hiding)
+                if (m_state == SnailState.Idle)
                     m_state = SnailState.Moving;
             };
 

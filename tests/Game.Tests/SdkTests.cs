@@ -23,9 +23,6 @@ namespace Game.Tests
         // A fresh app start: SGU's receiver died with the last test's world, so the program sets it up again.
         static SGUSDKCallback Sdk()
         {
-            if (GameObject.Find("(sgutil_callback)") == null)
-                typeof(SGU).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            SGData.IsInit = SGData.IsLogin = false;
             return SGSingleton<SGUSDKCallback>.Get;
         }
 

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -17,7 +20,16 @@ namespace Game.Tests
             Directory.CreateDirectory(DataPath);
             Player.Settings = new PlayerSettings { DataPath = DataPath, Redirect = "http://127.0.0.1:9/" };
             Player.Reset();
+            foreach (var (field, value) in s_FreshStatics.Value) field.SetValue(null, value);
         }
+
+        // The program's (and the SDK stand-in's) statics as a fresh run of the app has them, put back before each test.
+        static readonly Lazy<List<(FieldInfo, object)>> s_FreshStatics = new Lazy<List<(FieldInfo, object)>>(() =>
+            new[] { typeof(RENNOTIA.SGU).Assembly, typeof(com.sg.util.SGUtil).Assembly }.SelectMany(a => a.GetTypes())
+                .Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly)
+                .Select(f => (f, f.GetValue(null))).ToList());
 
         public virtual void Dispose()
         {

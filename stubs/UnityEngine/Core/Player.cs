@@ -101,8 +101,10 @@ namespace UnityEngine.StandIn
         // For tests: destroys every object now and puts the engine back to its starting state.
         public static void Reset()
         {
-            foreach (var go in GameObject.s_All.ToArray())
-                if (Object.IsAlive(go) && go.transform.m_Parent is null) Object.DestroyImmediate(go);
+            // OnDisable/OnDestroy may make new objects (a singleton asked for on the way out): destroy those too.
+            for (int pass = 0; pass < 10 && GameObject.s_All.Any(Object.IsAlive); pass++)
+                foreach (var go in GameObject.s_All.ToArray())
+                    if (Object.IsAlive(go) && go.transform.m_Parent is null) Object.DestroyImmediate(go);
             GameObject.s_All.Clear();
             Lifecycle.s_Behaviours.Clear();
             Coroutines.s_All.Clear();

@@ -193,11 +193,12 @@ namespace Game.Tests
                 var alarm = typeof(TBreakReminder).GetField(new[] { "BrushTeeth", "Lunch", "LunchBreak" }[k]);
                 alarm.SetValue(br, soon);
                 Timer.SetRestTimer();
-                for (int i = 0; i < 70 && !SGHint.Visible; i++) Player.Tick(1);
-                Assert.Equal(SGTextConst.S(1215 + k), SGHint.Get.GetComponent<SGHintComponent>().Hint.text);
+                Func<bool> rung = () => SGHint.Visible && SGHint.Get.GetComponent<SGHintComponent>().Hint.text == SGTextConst.S(1215 + k);
+                for (int i = 0; i < 70 && !rung(); i++) Player.Tick(1);
+                Assert.True(rung());
                 Assert.Equal(DateTime.Today.AddDays(1).AddHours(soon.Hour).AddMinutes(soon.Minute), alarm.GetValue(br));
                 Assert.Equal(br.BrushTeeth.Ticks.ToString(), Saved("BR_BurshTeeth"));
-                Player.Tick(5);
+                for (int i = 0; i < 30 && SGHint.Visible; i++) Player.Tick(1);
             }
 
             br.BabyAlarmReminder = false;

@@ -12,10 +12,8 @@ namespace Game.Tests
         [Fact]
         public void SplashScreenBootsIntoTheMainScene()
         {
-            using (var server = new GameServer.Server())
+            using (StartServer())
             {
-                server.Start(0);
-                Player.Settings.Redirect = server.BaseUrl;
                 new GameObject("SplashScreen").AddComponent<SplashScreen>();
 
                 Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "MiffysDay"

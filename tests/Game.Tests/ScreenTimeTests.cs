@@ -49,10 +49,8 @@ namespace Game.Tests
         [Fact] // job 8
         public void ParentCenterFromTheGateSwitchesPagesSavesSettingsListsNewsAndCloses()
         {
-            using (var server = new GameServer.Server())
+            using (StartServer())
             {
-                server.Start(0);
-                Player.Settings.Redirect = server.BaseUrl;
                 Fresh(0);
                 SGUIBase<UIParentalLock>.Get.Unlock(EParentalLockKind.PlayRest, null);
                 PassGate();

@@ -17,30 +17,16 @@ namespace Game.Tests
 {
     public class SdkTests : TestBase
     {
-        GameServer.Server server;
-        readonly ESGLanguage language = SGTextConst.Language;
-
-        // A fresh app start: SGU's receiver died with the last test's world, so the program sets it up again.
         static SGUSDKCallback Sdk()
         {
             return SGSingleton<SGUSDKCallback>.Get;
-        }
-
-        GameServer.Server Server()
-        {
-            server = new GameServer.Server();
-            server.Start(0);
-            Player.Settings.Redirect = server.BaseUrl;
-            return server;
         }
 
         public override void Dispose()
         {
             SGUtil.PayForTests = false;
             SGUtil.SignInSeconds = 0;
-            SGTextConst.Language = language;
             base.Dispose();
-            server?.Dispose();
         }
 
         JObject Account() => JObject.Parse(File.ReadAllText(Path.Combine(DataPath, "sgutil_account.json")));
@@ -50,7 +36,7 @@ namespace Game.Tests
         [Fact]
         public void Job2_LoginRecoverAndLogoutBackToTheSplashScene()
         {
-            Server();
+            StartServer();
             var sdk = Sdk();
             bool record = false;
             sdk.SGInit(() => sdk.SGLogin(() => record = true));
@@ -96,7 +82,7 @@ namespace Game.Tests
         [Fact]
         public void Job3_CheckLoginAndBuyWarnsWhenUnpaidAndUnlocksWhenDelivered()
         {
-            Server();
+            StartServer();
             var sdk = Sdk();
             // The player takes two seconds at the sign-in screen: init's product list (asked for two seconds after
             // init) is in before the buy that follows login by a second.
@@ -155,7 +141,7 @@ namespace Game.Tests
             IAPManager.Instance.SetFreemiumUnlocked(false);
             SGU.RunExtMethod("restore", "");
             Assert.True(RunUntil(() => IAPManager.FreemiumUnlocked));
-            Server();
+            StartServer();
             string order = (string)Account()["DeliveredOrders"][0];
             // Back online, the next try for a player id sends what waited, the receipt among it.
             Assert.True(RunUntil(() => { SGServer.Get.GetSGId(); return server.Requests.Any(r => r.Path == "/restoredata" && r.Fields["paydata"].Contains("\"receipt\":\"" + order)); }));

@@ -17,26 +17,11 @@ namespace Game.Tests
     public class ServerTests : TestBase
     {
         const string SgidKey = "RENNOTIA.MemberData.GarviBexID";
-        readonly Server server = new Server();
-        readonly ESGLanguage language = SGTextConst.Language;
-        readonly string openId = SGData.OpenID;
-        readonly bool isInit = SGData.IsInit, isLogin = SGData.IsLogin;
 
         public ServerTests()
         {
-            server.Start(0);
-            Player.Settings.Redirect = server.BaseUrl;
+            StartServer();
             SGTextConst.Language = ESGLanguage.EN;
-        }
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            server.Dispose();
-            SGTextConst.Language = language;
-            SGData.OpenID = openId;
-            SGData.IsInit = isInit;
-            SGData.IsLogin = isLogin;
         }
 
         static string Sgid => PlayerPrefs.GetString(SgidKey, string.Empty);

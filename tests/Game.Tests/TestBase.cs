@@ -31,8 +31,20 @@ namespace Game.Tests
                 .Where(f => !f.IsLiteral && !f.IsInitOnly)
                 .Select(f => (f, f.GetValue(null))).ToList());
 
+        protected GameServer.Server server;
+
+        /// <summary>Starts the stand-in game server in-process and points every request at it.</summary>
+        protected GameServer.Server StartServer()
+        {
+            server = new GameServer.Server();
+            server.Start(0);
+            Player.Settings.Redirect = server.BaseUrl;
+            return server;
+        }
+
         public virtual void Dispose()
         {
+            server?.Dispose();
             Player.Reset();
             try { Directory.Delete(DataPath, true); } catch (IOException) { }
         }

@@ -237,9 +237,7 @@ public class UiHelperTests : TestBase
     [Fact]
     public void ImageDownloaderShowsTheServersPicture()
     {
-        using var server = new Server();
-        server.Start(0);
-        Player.Settings.Redirect = server.BaseUrl;
+        StartServer();
         var dl = Add<ImageDownloader>("Poster");
         dl.MainImage = dl.gameObject.AddComponent<Image>();
         dl.Download("http://news.example/uploads/event1.png");

@@ -264,10 +264,8 @@ namespace Game.Tests
         [Fact]
         public void EveryOtherWindowOpensFromItsPrefabFile()
         {
-            using (var server = new GameServer.Server())
+            using (StartServer())
             {
-                server.Start(0);
-                Player.Settings.Redirect = server.BaseUrl;
 
                 SGRest.Get.SetRestTime(DateTime.Now.AddMinutes(5));
                 var rest = SGRest.Get.GetComponent<SGRestComponent>();

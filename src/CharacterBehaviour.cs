@@ -1,4 +1,4 @@
-// Stand-in for the game's CharacterBehaviour: the player's character (Miffy) in the world.
+// Stand-in for the game's CharacterBehaviour: the player's character in the world.
 using UnityEngine;
 
 public class CharacterBehaviour : MonoBehaviour

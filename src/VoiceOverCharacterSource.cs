@@ -1,6 +1,5 @@
 // Stand-in for the game's VoiceOverCharacterSource: who speaks a voice clip.
 public enum VoiceOverCharacterSource
 {
-    Miffy,
     Snuffy
 }

@@ -70,7 +70,7 @@ namespace Game.Tests
 
             sdk.StartCoroutine(sdk.NextSecne());
             Assert.True(RunUntil(() => Scene() == "MiffysDay"));
-            new GameObject("Miffy").AddComponent<CharacterBehaviour>();
+            new GameObject("Character").AddComponent<CharacterBehaviour>();
             var waking = new GameObject("WakingUpManager").AddComponent<WakingUpManager>();
             var time = new GameObject("TimeController").AddComponent<TimeController>();
             Assert.True(RunUntil(() => time.IsDayStarted));
@@ -107,7 +107,7 @@ namespace Game.Tests
             Assert.InRange(polls[1] - polls[0], 1.99f, 2.05f);
             Assert.True(RunUntil(() => server.Payments.Count == 1));
             Assert.Equal(SGData.OpenID, (string)server.Payments[0].PayData["openid"]);
-            Assert.Equal("com.rennotia.miffy.unlockall", (string)server.Payments[0].PayData["productID"]);
+            Assert.Equal("com.rennotia.game.unlockall", (string)server.Payments[0].PayData["productID"]);
         }
 
         static string HintText() => SGUIBase<SGHint>.Get.GetComponent<SGHintComponent>().Hint.text;

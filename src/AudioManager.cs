@@ -5,9 +5,6 @@ using UnityEngine;
 
 public class AudioManager : MonoBehaviour
 {
-    private static AudioManager s_instance;
-
-    [SerializeField]
     private AudioSource m_backgroundSource;
 
     private Coroutine m_fade;
@@ -16,16 +13,12 @@ public class AudioManager : MonoBehaviour
 
     public static AudioManager GetInstance()
     {
-        if (s_instance == null)
-            s_instance = FindObjectOfType<AudioManager>();
-        return s_instance;
+        return FindObjectOfType<AudioManager>();
     }
 
     private void Awake()
     {
-        s_instance = this;
-        if (m_backgroundSource == null)
-            m_backgroundSource = gameObject.AddComponent<AudioSource>();
+        m_backgroundSource = gameObject.AddComponent<AudioSource>();
     }
 
     /// <summary>Switches the looping background music to clip, fading it in over fadeTime seconds.</summary>
@@ -59,7 +52,7 @@ public class AudioManager : MonoBehaviour
         if (clip == null)
             return;
         AudioSource voice;
-        if (!m_voiceSources.TryGetValue(source, out voice) || voice == null)
+        if (!m_voiceSources.TryGetValue(source, out voice))
         {
             voice = gameObject.AddComponent<AudioSource>();
             m_voiceSources[source] = voice;

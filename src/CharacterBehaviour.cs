@@ -3,17 +3,10 @@ using UnityEngine;
 
 public class CharacterBehaviour : MonoBehaviour
 {
-    private static CharacterBehaviour s_instance;
-
     [SerializeField]
     private Animator m_animator;
 
-    [SerializeField]
     private HeadLookAt m_headLookAt;
-
-    /// <summary>Where the character lies down to sleep.</summary>
-    [SerializeField]
-    private Transform m_bed;
 
     public HeadLookAt HeadLookAt
     {
@@ -24,28 +17,18 @@ public class CharacterBehaviour : MonoBehaviour
 
     public static CharacterBehaviour GetInstance()
     {
-        if (s_instance == null)
-            s_instance = FindObjectOfType<CharacterBehaviour>();
-        return s_instance;
+        return FindObjectOfType<CharacterBehaviour>();
     }
 
     private void Awake()
     {
-        s_instance = this;
-        if (m_headLookAt == null)
-            m_headLookAt = GetComponentInChildren<HeadLookAt>();
+        m_headLookAt = GetComponentInChildren<HeadLookAt>();
         if (m_headLookAt == null)
             m_headLookAt = gameObject.AddComponent<HeadLookAt>();
     }
 
-    /// <summary>Puts the character in bed, asleep.</summary>
     public void Sleep()
     {
-        if (m_bed != null)
-        {
-            transform.position = m_bed.position;
-            transform.rotation = m_bed.rotation;
-        }
         if (m_animator != null)
             m_animator.SetTrigger("Sleep");
     }

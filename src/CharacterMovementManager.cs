@@ -3,9 +3,6 @@ using UnityEngine;
 
 public class CharacterMovementManager : MonoBehaviour
 {
-    [SerializeField]
-    private LayerMask m_obstacleLayerMask = Physics.DefaultRaycastLayers;
-
     /// <summary>
     /// The first collider on the straight line from the navigator to its current waypoint becomes
     /// its current obstacle (null when the line is clear). The floor layers are left out, since the
@@ -19,7 +16,7 @@ public class CharacterMovementManager : MonoBehaviour
 
         Vector3 from = nav.transform.position;
         Vector3 line = nav.waypoints[nav.currentWaypoint] - from;
-        int mask = m_obstacleLayerMask.value;
+        int mask = Physics.DefaultRaycastLayers;
         LayerMasksDefinitions layers = LayerMasksDefinitions.GetInstance();
         if (layers != null)
             mask &= ~layers.floorLayerMask.value;

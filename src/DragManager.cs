@@ -6,23 +6,10 @@ using UnityEngine;
 /// </summary>
 public class DragManager : MonoBehaviour
 {
-    private static DragManager instance;
-
     public bool IsDragging { get; set; }
 
     public static DragManager GetInstance()
     {
-        return instance;
-    }
-
-    void Awake()
-    {
-        instance = this;
-    }
-
-    void OnDestroy()
-    {
-        if (instance == this)
-            instance = null;
+        return FindObjectOfType<DragManager>();
     }
 }

@@ -15,17 +15,14 @@ public class EnvironmentTransitionEventArgs : EventArgs
 
 public class EnvironmentManager : MonoBehaviour
 {
-    private static EnvironmentManager s_instance;
-
     public event Action<EnvironmentTransitionEventArgs> BeginTransition;
     public event Action EndTransition;
 
+    /// <summary>Seconds between the begin and the end of a transition.</summary>
+    private const float TransitionTime = 0.5f;
+
     [SerializeField]
     private Environment m_currentEnvironment;
-
-    /// <summary>Seconds between the begin and the end of a transition.</summary>
-    [SerializeField]
-    private float m_transitionTime = 0.5f;
 
     public Environment CurrentEnvirontment
     {
@@ -34,14 +31,7 @@ public class EnvironmentManager : MonoBehaviour
 
     public static EnvironmentManager GetInstance()
     {
-        if (s_instance == null)
-            s_instance = FindObjectOfType<EnvironmentManager>();
-        return s_instance;
-    }
-
-    private void Awake()
-    {
-        s_instance = this;
+        return FindObjectOfType<EnvironmentManager>();
     }
 
     /// <summary>
@@ -54,15 +44,12 @@ public class EnvironmentManager : MonoBehaviour
         m_currentEnvironment = environment;
         if (BeginTransition != null)
             BeginTransition(new EnvironmentTransitionEventArgs(environment));
-        if (m_transitionTime > 0)
-            StartCoroutine(FinishTransition());
-        else if (EndTransition != null)
-            EndTransition();
+        StartCoroutine(FinishTransition());
     }
 
     private IEnumerator FinishTransition()
     {
-        yield return new WaitForSeconds(m_transitionTime);
+        yield return new WaitForSeconds(TransitionTime);
         if (EndTransition != null)
             EndTransition();
     }

@@ -3,9 +3,6 @@ using UnityEngine;
 
 public class HeadLookAt : MonoBehaviour
 {
-    [SerializeField]
-    private Transform m_head;
-
     private Transform m_target;
 
     public void LookAt(Transform target)
@@ -20,8 +17,7 @@ public class HeadLookAt : MonoBehaviour
 
     private void LateUpdate()
     {
-        Transform head = m_head != null ? m_head : transform;
-        if (m_target != null && m_target.position != head.position)
-            head.rotation = Quaternion.LookRotation(m_target.position - head.position);
+        if (m_target != null && m_target.position != transform.position)
+            transform.rotation = Quaternion.LookRotation(m_target.position - transform.position);
     }
 }

@@ -8,19 +8,14 @@ using UnityEngine;
 /// </summary>
 public class IAPView : MonoBehaviour
 {
-    private static IAPView instance;
-
     public bool IsClickRestore { get; set; }
 
     public static IAPView GetInstance()
     {
-        if (instance == null)
-        {
-            instance = FindObjectOfType(typeof(IAPView)) as IAPView;
-            if (instance == null)
-                instance = new GameObject("IAPView").AddComponent<IAPView>();
-        }
-        return instance;
+        IAPView view = FindObjectOfType<IAPView>();
+        if (view == null)
+            view = new GameObject("IAPView").AddComponent<IAPView>();
+        return view;
     }
 
     /// <summary>

@@ -6,21 +6,8 @@ using UnityEngine;
 /// </summary>
 public class InputHandler : MonoBehaviour
 {
-    private static InputHandler instance;
-
     public static InputHandler GetInstance()
     {
-        return instance;
-    }
-
-    void Awake()
-    {
-        instance = this;
-    }
-
-    void OnDestroy()
-    {
-        if (instance == this)
-            instance = null;
+        return FindObjectOfType<InputHandler>();
     }
 }

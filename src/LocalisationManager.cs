@@ -48,23 +48,14 @@ public class LocalisationManager : Singleton<LocalisationManager>
 
     public List<LocaleSetting> SupportedLocales
     {
-        get
-        {
-            Initialize();
-            return locales;
-        }
+        get { return locales; }
     }
 
     public LocaleSetting CurrentLocale
     {
-        get
-        {
-            Initialize();
-            return currentLocale;
-        }
+        get { return currentLocale; }
         set
         {
-            Initialize();
             currentLocale = value;
             PlayerPrefs.SetString(SavedLocaleKey, value.LocaleString);
             PlayerPrefs.Save();
@@ -80,7 +71,7 @@ public class LocalisationManager : Singleton<LocalisationManager>
     {
         Dictionary<string, string> table;
         string text;
-        if (key != null && CurrentLocale != null && texts.TryGetValue(currentLocale.LocaleString, out table) && table.TryGetValue(key, out text))
+        if (key != null && currentLocale != null && texts.TryGetValue(currentLocale.LocaleString, out table) && table.TryGetValue(key, out text))
             return text;
         return key;
     }
@@ -90,7 +81,6 @@ public class LocalisationManager : Singleton<LocalisationManager>
     /// </summary>
     public LocaleSetting ConvertToLocale(string localeString)
     {
-        Initialize();
         return locales.Find(l => string.Equals(l.LocaleString, localeString, StringComparison.OrdinalIgnoreCase));
     }
 }

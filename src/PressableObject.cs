@@ -7,24 +7,24 @@ using UnityEngine;
 /// </summary>
 public class PressableObject : MonoBehaviour, IInteractable
 {
-    public virtual bool HasActiveInteraction()
+    public bool HasActiveInteraction()
     {
         return false;
     }
 
-    public virtual void OnPointerDown(InputManager.MyTouch touch)
+    public void OnPointerDown(InputManager.MyTouch touch)
     {
     }
 
-    public virtual void OnPointerDrag(InputManager.MyTouch touch)
+    public void OnPointerDrag(InputManager.MyTouch touch)
     {
     }
 
-    public virtual void OnPointerUp(InputManager.MyTouch touch)
+    public void OnPointerUp(InputManager.MyTouch touch)
     {
     }
 
-    public virtual void OnPointerUpAsButton(InputManager.MyTouch touch)
+    public void OnPointerUpAsButton(InputManager.MyTouch touch)
     {
         WorldInteractionManager world = WorldInteractionManager.GetInstance();
         if (world == null || !world.SuspendInput)

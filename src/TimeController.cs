@@ -1,15 +1,11 @@
 // Stand-in for the game's TimeController: starts the in-game day; lives across scenes.
-using System;
 using System.Collections;
 using UnityEngine;
 
 public class TimeController : Singleton<TimeController>
 {
-    public event Action DayStarted;
-
     /// <summary>Seconds from StartDayDelayed to the start of the day.</summary>
-    [SerializeField]
-    private float m_startDelay = 2f;
+    private const float StartDelay = 2f;
 
     public bool IsDayStarted { get; private set; }
 
@@ -27,9 +23,7 @@ public class TimeController : Singleton<TimeController>
 
     private IEnumerator StartDay()
     {
-        yield return new WaitForSeconds(m_startDelay);
+        yield return new WaitForSeconds(StartDelay);
         IsDayStarted = true;
-        if (DayStarted != null)
-            DayStarted();
     }
 }

@@ -7,7 +7,6 @@ public static class Tweens
 {
     public enum EasingMode
     {
-        linear,
         outQuad
     }
 
@@ -30,10 +29,11 @@ public static class Tweens
         TweenRunner runner = target.GetComponent<TweenRunner>();
         if (runner == null)
             runner = target.gameObject.AddComponent<TweenRunner>();
-        runner.StartCoroutine(MovePosition(target, to, delay, duration, easing, onComplete));
+        runner.StartCoroutine(MovePosition(target, to, delay, duration, onComplete));
     }
 
-    private static IEnumerator MovePosition(Transform target, Vector3 to, float delay, float duration, EasingMode easing, Action onComplete)
+    /// <summary>Eases out (outQuad, the only easing mode).</summary>
+    private static IEnumerator MovePosition(Transform target, Vector3 to, float delay, float duration, Action onComplete)
     {
         if (delay > 0)
             yield return new WaitForSeconds(delay);
@@ -41,23 +41,13 @@ public static class Tweens
         Vector3 from = target.position;
         for (float t = 0; t < duration; t += Time.deltaTime)
         {
-            target.position = Vector3.LerpUnclamped(from, to, Ease(t / duration, easing));
+            float k = t / duration;
+            target.position = Vector3.LerpUnclamped(from, to, k * (2 - k));
             yield return null;
         }
 
         target.position = to;
         if (onComplete != null)
             onComplete();
-    }
-
-    private static float Ease(float t, EasingMode easing)
-    {
-        switch (easing)
-        {
-            case EasingMode.outQuad:
-                return t * (2 - t);
-            default:
-                return t;
-        }
     }
 }

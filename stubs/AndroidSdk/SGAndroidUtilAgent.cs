@@ -64,17 +64,13 @@ namespace com.valrovo.sgandroidutil
             }
         }
 
+        // The game's languages; any other system language reads as English.
         private static readonly Dictionary<SystemLanguage, string[]> sLocales = new Dictionary<SystemLanguage, string[]>
         {
             { SystemLanguage.English, new[] { "en", "US" } },
             { SystemLanguage.Chinese, new[] { "zh", "CN" } },
             { SystemLanguage.ChineseSimplified, new[] { "zh", "CN" } },
             { SystemLanguage.ChineseTraditional, new[] { "zh", "TW" } },
-            { SystemLanguage.Japanese, new[] { "ja", "JP" } },
-            { SystemLanguage.Korean, new[] { "ko", "KR" } },
-            { SystemLanguage.French, new[] { "fr", "FR" } },
-            { SystemLanguage.German, new[] { "de", "DE" } },
-            { SystemLanguage.Spanish, new[] { "es", "ES" } },
         };
 
         private static string[] locale()

@@ -26,8 +26,8 @@ namespace com.sg.util
         private const string CALLBACK_OBJECT = "(sgutil_callback)";
         private const string ACCOUNT_FILE = "sgutil_account.json";
         private const int RESULT_OK = 0, RESULT_FAIL = 2, RESULT_ASYNC = 4, RESULT_ITEM = 6;
-        private const int NOT_INIT_YET = 30, NO_ACCOUNT = 31, INIT_OK = 101, LOGIN_OK = 201, TOKEN_ERROR = 1003,
-            PAY_OK = 1136, PAY_FAILED = 1139, NOTHING_RESTORE = 1140, RESTORE_OK = 1141, PAY_CANCELLED = 1143,
+        private const int NO_ACCOUNT = 31, INIT_OK = 101, LOGIN_OK = 201, TOKEN_ERROR = 1003,
+            PAY_OK = 1136, NOTHING_RESTORE = 1140, RESTORE_OK = 1141, PAY_CANCELLED = 1143,
             LOGOUT_OK = 1601, PRODUCT_LIST = 2501, TREASURE_LIST = 2601;
 
         private class GuestAccount
@@ -44,12 +44,8 @@ namespace com.sg.util
         }
 
         private static JObject sData;
-        private static bool sInit;
         private static string sOpenID, sSessionID;
-        private static string sLanguage = "en";
-        private static readonly Dictionary<string, Order> sOrders = new Dictionary<string, Order>();
         private static Order sLastOrder;
-        private static readonly Dictionary<string, int> sLogValues = new Dictionary<string, int>();
 
         private static JObject data
         {
@@ -72,15 +68,6 @@ namespace com.sg.util
         private static void send(int code, string message, object data = null)
         {
             send("OnMessage", new { Code = code, Message = message, Data = data });
-        }
-
-        private static bool ready()
-        {
-            if (!sInit)
-            {
-                send(NOT_INIT_YET, "SDK not initialised");
-            }
-            return sInit;
         }
 
         private static string accountPath
@@ -114,20 +101,18 @@ namespace com.sg.util
         public static void init(object activity, string startupParams, bool autoDeliverProduct)
         {
             Debug.Log("SGUtil init: " + startupParams);
-            sInit = true;
             send(INIT_OK, "init ok");
         }
 
         /// <summary>Signs in the device's guest account, creating it on first use.</summary>
         public static void login(object activity)
         {
-            if (!ready()) return;
             GuestAccount acc = loadAccount();
             if (acc == null)
             {
                 acc = new GuestAccount { OpenID = newId(), Token = newId() };
                 acc.Account = "guest_" + acc.OpenID.Substring(0, 8);
-                acc.Children.Add(new Dictionary<string, string> { { "Name", "Guest" }, { "Sex", "0" }, { "Face", "0" }, { "Birthday", string.Empty } });
+                acc.Children.Add(new Dictionary<string, string> { { "Name", "Guest" } });
                 saveAccount(acc);
                 Debug.Log("SGUtil created guest account " + acc.Account);
             }
@@ -159,7 +144,6 @@ namespace com.sg.util
 
         public static void recover(object activity, string token)
         {
-            if (!ready()) return;
             GuestAccount acc = loadAccount();
             if (acc == null || acc.Token != token)
             {
@@ -197,7 +181,7 @@ namespace com.sg.util
             send("OnPlayerDetails", new
             {
                 Code = RESULT_ITEM,
-                Data = new { acc.Account, acc.OpenID, SessionID = sSessionID, acc.Token, acc.Phone, acc.KidIndex, acc.KidFace, Language = sLanguage, Channel = getChannelName() }
+                Data = new { acc.Account, acc.OpenID, SessionID = sSessionID, acc.Token, acc.Phone, acc.KidIndex, acc.KidFace }
             });
         }
 
@@ -213,13 +197,11 @@ namespace com.sg.util
 
         public static void getProductList(string filter)
         {
-            if (!ready()) return;
             send(PRODUCT_LIST, JsonConvert.SerializeObject(new JObject { { "products", data["products"] } }));
         }
 
         public static void getTreasureList(string filter)
         {
-            if (!ready()) return;
             GuestAccount acc = current();
             if (acc == null)
             {
@@ -232,20 +214,9 @@ namespace com.sg.util
         /// <summary>Unpaid (cancelled) unless a test set PayForTests; a paid order waits for GetOrderState.</summary>
         public static void buy(object activity, string productId)
         {
-            if (!ready()) return;
             if (sOpenID == null)
             {
                 send(NO_ACCOUNT, "not signed in");
-                return;
-            }
-            bool known = false;
-            foreach (JToken p in data["products"])
-            {
-                known |= (string)p["ProductID"] == productId;
-            }
-            if (!known)
-            {
-                send(PAY_FAILED, "unknown product " + productId);
                 return;
             }
             if (!PayForTests)
@@ -255,26 +226,16 @@ namespace com.sg.util
                 return;
             }
             sLastOrder = new Order { OrderID = newId(), ProductID = productId, OpenID = sOpenID, State = "paid" };
-            sOrders[sLastOrder.OrderID] = sLastOrder;
             send(PAY_OK, "paid");
         }
 
         /// <summary>
-        /// Reports the named order, or the latest one when the id is empty or unknown: accepted at the first
-        /// query, delivered (and counted for the account) at the next.
+        /// Reports the latest order (the game polls one paid order at a time): accepted at the first query,
+        /// delivered (and counted for the account) at the next.
         /// </summary>
         public static void getOrderState(string orderId)
         {
-            Order order;
-            if (string.IsNullOrEmpty(orderId) || !sOrders.TryGetValue(orderId, out order))
-            {
-                order = sLastOrder;
-            }
-            if (order == null)
-            {
-                send("OnOrderState", new { Code = RESULT_ITEM, Data = new { OrderID = orderId ?? string.Empty, ProductID = string.Empty, State = "failed", Message = "no such order" } });
-                return;
-            }
+            Order order = sLastOrder;
             if (order.State == "paid")
             {
                 order.State = "accepted";
@@ -318,14 +279,13 @@ namespace com.sg.util
             });
         }
 
-        /// <summary>changeLanguage sets the SDK's language; restore answers later with the delivered orders.</summary>
+        /// <summary>changeLanguage is taken; restore answers later with the delivered orders.</summary>
         public static string runExtMethod(object activity, string name, string args)
         {
             int result = RESULT_OK;
             switch (name)
             {
                 case "changeLanguage":
-                    sLanguage = args;
                     break;
                 case "restore":
                     GuestAccount acc = current();
@@ -356,15 +316,13 @@ namespace com.sg.util
         public static void log(int action, string key, int value, string message)
         {
             Debug.LogFormat("SGUtil log {0} {1}={2} {3}", action, key, value, message);
-            sLogValues[key] = value;
             send("OnRemoteLog", new { Code = RESULT_OK });
         }
 
+        /// <summary>No remote values are set for this device: the default comes back.</summary>
         public static void getLogValue(string key, int defaultValue)
         {
-            int value;
-            if (!sLogValues.TryGetValue(key, out value)) value = defaultValue;
-            send("OnRemoteLogValue", new { Code = RESULT_ITEM, Data = new { Key = key, Value = value, Msg = string.Empty } });
+            send("OnRemoteLogValue", new { Code = RESULT_ITEM, Data = new { Key = key, Value = defaultValue, Msg = string.Empty } });
         }
 
         public static void logScreen(string uiName)

@@ -1,4 +1,4 @@
-// Stand-in of the game's servers as a console program: dotnet run --project stubs/GameServer -- <port> [dataFolder]
+// Stand-in of the game's servers as a console program: dotnet run --project stubs/GameServer -- <port>
 using System;
 using System.Threading;
 
@@ -9,7 +9,7 @@ namespace GameServer
         public static int Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 0;
-            using (var server = new Server(args.Length > 1 ? args[1] : null))
+            using (var server = new Server())
             {
                 server.Start(port);
                 Console.WriteLine(server.BaseUrl);

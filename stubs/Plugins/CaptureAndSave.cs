@@ -27,11 +27,6 @@ public class CaptureAndSave : MonoBehaviour
     // Raises onSuccess with the image's new path, or onError when the file cannot be moved.
     public void MoveImageToCameraRoll(string path)
     {
-        if (string.IsNullOrEmpty(path) || !File.Exists(path))
-        {
-            CaptureAndSaveEventListener.RaiseError("File not found: " + path);
-            return;
-        }
         string dest;
         try
         {

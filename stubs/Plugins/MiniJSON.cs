@@ -10,7 +10,6 @@ namespace MiniJSON
         // Objects become Dictionary<string, object>, arrays List<object>, numbers long or double; bad JSON gives null.
         public static object Deserialize(string json)
         {
-            if (json == null) return null;
             try
             {
                 JToken token = JsonConvert.DeserializeObject<JToken>(json, new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
@@ -35,12 +34,7 @@ namespace MiniJSON
                     List<object> list = new List<object>();
                     foreach (JToken t in (JArray)token) list.Add(Convert(t));
                     return list;
-                case JTokenType.Integer: return token.Value<long>();
-                case JTokenType.Float: return token.Value<double>();
-                case JTokenType.Boolean: return token.Value<bool>();
-                case JTokenType.Null:
-                case JTokenType.Undefined: return null;
-                default: return token.ToString();
+                default: return ((JValue)token).Value;
             }
         }
     }

@@ -352,7 +352,7 @@ namespace Game.Tests
             Assert.False(IAPManager.FreemiumUnlocked);
 
             loc.CurrentLocale = loc.SupportedLocales.First(l => l.LocaleString == "en");
-            server.RegisterRedemptionCode("GIFT-T5-2024", "garvibex.miffy.gift101");
+            server.RegisterRedemptionCode("GIFT-T5-2024", "gift101");
             enter("GIFT-T5-2024");
             Assert.True(RunUntil(() => IAPManager.FreemiumUnlocked));
             Assert.True(IAPManager.RedemptionUnlocked);

@@ -15,23 +15,13 @@ namespace UnityEngine
         internal readonly Type m_Type;
         internal readonly object m_Instance;
 
-        /// <summary>Makes a new instance of the class with the given constructor arguments.</summary>
-        public AndroidJavaObject(string className, params object[] args) : this(FindClass(className), null)
-        {
-            args = Unwrap(args);
-            var ctor = m_Type.GetConstructors().FirstOrDefault(c => Fits(c.GetParameters(), args))
-                ?? throw new AndroidJavaException("java.lang.NoSuchMethodError: <init> in " + className);
-            m_Instance = ctor.Invoke(Convert(ctor.GetParameters(), args));
-        }
         internal AndroidJavaObject(Type type, object instance) { m_Type = type; m_Instance = instance; }
 
         public virtual void Dispose() { }
 
-        public void Call(string methodName, params object[] args) => Invoke(m_Instance, methodName, args);
         public T Call<T>(string methodName, params object[] args) => Wrap<T>(Invoke(m_Instance, methodName, args));
         public void CallStatic(string methodName, params object[] args) => Invoke(null, methodName, args);
         public T CallStatic<T>(string methodName, params object[] args) => Wrap<T>(Invoke(null, methodName, args));
-        public T Get<T>(string fieldName) => Wrap<T>(GetMember(m_Instance, fieldName));
         public T GetStatic<T>(string fieldName) => Wrap<T>(GetMember(null, fieldName));
 
         internal static Type FindClass(string className)
@@ -99,8 +89,7 @@ namespace UnityEngine
     /// <summary>A C# implementation of a Java interface; the Java side calls its methods by name.</summary>
     public class AndroidJavaProxy
     {
-        public readonly string javaInterfaceName;
-        public AndroidJavaProxy(string javaInterface) { javaInterfaceName = javaInterface; }
+        public AndroidJavaProxy(string javaInterface) { }
 
         public virtual object Invoke(string methodName, object[] args)
         {

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine.Events;
@@ -17,16 +16,13 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time - s_LevelLoadTime;
         public static int frameCount { get; private set; }
         public static float timeScale
         {
             get => s_TimeScale;
             set { if (value < 0f) throw new ArgumentException("Time.timeScale can't be negative"); s_TimeScale = value; }
         }
-        internal static float s_LevelLoadTime;
 
         internal static void Advance(float seconds)
         {
@@ -34,27 +30,19 @@ namespace UnityEngine
             unscaledDeltaTime = seconds;
             deltaTime = seconds * s_TimeScale;
             time += deltaTime;
-            unscaledTime += seconds;
             realtimeSinceStartup += seconds;
         }
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = s_LevelLoadTime = 0f;
+            deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0f;
             frameCount = 0;
             s_TimeScale = 1f;
         }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum LogType { Error, Assert, Warning, Log, Exception }
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish,
-        Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-    }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
+    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41 }
 
     // ProjectSettings/ProjectSettings.json: {"bundleVersion": "...", "scenes": ["Splash", ...]}.
     internal static class ProjectSettings
@@ -82,16 +70,9 @@ namespace UnityEngine
 
         public static string persistentDataPath { get { Directory.CreateDirectory(Player.Settings.DataPath); return Player.Settings.DataPath; } }
         public static string streamingAssetsPath => Player.Settings.StreamingAssetsRoot;
-        public static string dataPath => AppContext.BaseDirectory;
         public static string version => ProjectSettings.BundleVersion;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isMobilePlatform => true;
-        public static bool isEditor => false;
         public static NetworkReachability internetReachability => Player.Settings.Online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
         public static SystemLanguage systemLanguage => Player.Settings.SystemLanguage;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); Player.OpenedUrls.Add(url); }
         public static void Quit() => Player.Quit();
     }
 
@@ -106,22 +87,12 @@ namespace UnityEngine
             Application.RaiseLog(s, type);
         }
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
-        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
     }
 
     // In memory; loaded from and saved to PlayerPrefs.json under persistentDataPath.
@@ -150,8 +121,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
         public static void Save()
         {
             Directory.CreateDirectory(Player.Settings.DataPath);
@@ -172,49 +141,31 @@ namespace UnityEngine
         public static int graphicsMemorySize => Player.Settings.GraphicsMemorySize;
     }
 
+    // No renderer: a quality level changes nothing.
     public static class QualitySettings
     {
-        internal static int s_Level;
-        public static int GetQualityLevel() => s_Level;
-        public static void SetQualityLevel(int index) => s_Level = index;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => s_Level = index;
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
     }
 
     // No touch screen is simulated; keys come from Player.PressKey and are down for one frame.
     public static class Input
     {
         public static int touchCount => 0;
-        public static bool anyKeyDown => Player.s_KeysDown.Count > 0;
         public static bool GetKeyDown(KeyCode key) => Player.s_KeysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => Player.s_KeysDown.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => Player.s_KeysDown.Contains(key);
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Home = 278, End = 279, Menu = 319,
-        Mouse0 = 323, Mouse1, Mouse2
-    }
+    public enum KeyCode { Escape = 27 }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
         internal int m_Index;
         public int buildIndex => m_Index;
         public string name { get { var s = ProjectSettings.Scenes; return m_Index >= 0 && m_Index < s.Length ? s[m_Index] : ""; } }
-        public string path => "Assets/Scenes/" + name + ".unity";
-        public bool isLoaded => m_Index == SceneManager.s_Active;
-        public bool IsValid() => m_Index >= 0;
-        public GameObject[] GetRootGameObjects() => isLoaded
-            ? GameObject.s_All.Where(g => Object.IsAlive(g) && g.transform.m_Parent is null && !g.m_DontDestroy).ToArray()
-            : new GameObject[0];
     }
 
     // Scenes hold no content here: loading one, at the end of the frame, destroys the root objects not kept by
@@ -225,17 +176,14 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static int sceneCountInBuildSettings => ProjectSettings.Scenes.Length;
         public static Scene GetActiveScene() => new Scene { m_Index = s_Active };
-        public static Scene GetSceneByBuildIndex(int index) => new Scene { m_Index = index < sceneCountInBuildSettings ? index : -1 };
 
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        public static void LoadScene(string sceneName)
         {
             int i = Array.FindIndex(ProjectSettings.Scenes, s => s == sceneName || s.EndsWith("/" + sceneName));
             if (i < 0) { Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings"); return; }
-            LoadScene(i, mode);
+            LoadScene(i);
         }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
+        public static void LoadScene(int sceneBuildIndex)
         {
             if (sceneBuildIndex < 0 || sceneBuildIndex >= sceneCountInBuildSettings)
             {
@@ -244,12 +192,10 @@ namespace UnityEngine.SceneManagement
             }
             Player.AtEndOfFrame(() =>
             {
-                if (mode == LoadSceneMode.Single)
-                    foreach (var go in GameObject.s_All.ToArray())
-                        if (Object.IsAlive(go) && go.transform.m_Parent is null && !go.m_DontDestroy) Object.DestroyImmediate(go);
+                foreach (var go in GameObject.s_All.ToArray())
+                    if (Object.IsAlive(go) && go.transform.m_Parent is null && !go.m_DontDestroy) Object.DestroyImmediate(go);
                 s_Active = sceneBuildIndex;
-                Time.s_LevelLoadTime = Time.time;
-                sceneLoaded?.Invoke(GetActiveScene(), mode);
+                sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
             });
         }
     }

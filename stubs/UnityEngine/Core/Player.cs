@@ -32,12 +32,8 @@ namespace UnityEngine.StandIn
     public static class Player
     {
         public static PlayerSettings Settings { get; set; } = new PlayerSettings();
-        public static int FrameCount => Time.frameCount;
-        public static readonly List<string> OpenedUrls = new List<string>();
-        public static event Action OnReset;
 
         static List<Action> s_NextFrame = new List<Action>(), s_EndOfFrame = new List<Action>();
-        static readonly List<KeyValuePair<float, Action>> s_Timed = new List<KeyValuePair<float, Action>>();
         static HashSet<KeyCode> s_PendingKeys = new HashSet<KeyCode>();
         internal static HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
         internal static bool s_InFrame, s_InEndOfFrame;
@@ -46,7 +42,6 @@ namespace UnityEngine.StandIn
         internal static void NextFrame(Action a) { lock (s_NextFrame) s_NextFrame.Add(a); }
         // For the engine: runs after LateUpdate of the current frame (of the next one outside a Tick).
         internal static void AtEndOfFrame(Action a) => s_EndOfFrame.Add(a);
-        internal static void After(float seconds, Action a) => s_Timed.Add(new KeyValuePair<float, Action>(Time.time + seconds, a));
 
         public static void PressKey(KeyCode key) => s_PendingKeys.Add(key);
 
@@ -63,7 +58,6 @@ namespace UnityEngine.StandIn
                 lock (s_NextFrame) { next = s_NextFrame; s_NextFrame = new List<Action>(); }
                 foreach (var a in next) Safe(a);
                 Lifecycle.StartAndUpdate();
-                foreach (var t in s_Timed.Where(t => t.Key <= Time.time).ToList()) { s_Timed.Remove(t); Safe(t.Value); }
                 Invokes.Run();
                 Coroutines.Run(false);
                 Lifecycle.Broadcast("LateUpdate", null, true);
@@ -111,18 +105,15 @@ namespace UnityEngine.StandIn
             Invokes.s_All.Clear();
             lock (s_NextFrame) s_NextFrame.Clear();
             s_EndOfFrame.Clear();
-            s_Timed.Clear();
             s_PendingKeys.Clear();
             s_KeysDown.Clear();
-            OpenedUrls.Clear();
             s_InFrame = s_InEndOfFrame = false;
             Time.Reset();
             PlayerPrefs.Reload();
-            QualitySettings.s_Level = 0;
             SceneManager.s_Active = 0;
             ProjectSettings.Reload();
             Resources.ClearCache();
-            OnReset?.Invoke();
+            AudioListener.pause = false;
         }
 
         internal static void Safe(Action a)
@@ -161,7 +152,7 @@ namespace UnityEngine
             try
             {
                 // A message written as a coroutine (IEnumerator Start()) runs as one.
-                if (m.Invoke(target, args) is IEnumerator e && target is MonoBehaviour mb) Coroutines.Start(mb, e, name);
+                if (m.Invoke(target, args) is IEnumerator e && target is MonoBehaviour mb) Coroutines.Start(mb, e);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
             catch (ArgumentException e) { Debug.LogException(e); }
@@ -235,9 +226,8 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForEndOfFrame { }
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
@@ -256,24 +246,9 @@ namespace UnityEngine
         public override bool keepWaiting => Time.realtimeSinceStartup < m_Until;
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
-        bool m_Done;
-        Action<AsyncOperation> m_Completed;
-        internal float m_Progress;
-        public virtual bool isDone
-        {
-            get => m_Done;
-            internal set { if (m_Done == value) return; m_Done = value; if (value) m_Completed?.Invoke(this); }
-        }
-        public float progress => isDone ? 1f : m_Progress;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed
-        {
-            add { if (isDone) value(this); else m_Completed += value; }
-            remove { m_Completed -= value; }
-        }
+        public virtual bool isDone { get; internal set; }
     }
     public class ResourceRequest : AsyncOperation
     {
@@ -281,11 +256,9 @@ namespace UnityEngine
         public Object asset => m_Asset;
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
-        internal string m_Method;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
         internal int m_Frame;
@@ -297,7 +270,7 @@ namespace UnityEngine
     {
         internal static readonly List<Coroutine> s_All = new List<Coroutine>();
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) { Debug.LogError("StartCoroutine: routine is null"); return null; }
             if (!owner.gameObject.activeInHierarchy)
@@ -305,7 +278,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { m_Owner = owner, m_Root = routine, m_Method = method };
+            var c = new Coroutine { m_Owner = owner };
             c.m_Stack.Push(routine);
             s_All.Add(c);
             Step(c);
@@ -383,7 +356,7 @@ namespace UnityEngine
             s_All.Add(new Entry { Owner = owner, Name = name, Due = Time.time + Math.Max(0f, time), Rate = rate });
         }
         internal static void Cancel(MonoBehaviour owner, string name) => s_All.RemoveAll(e => e.Owner == owner && (name == null || e.Name == name));
-        internal static bool Pending(MonoBehaviour owner, string name) => s_All.Any(e => e.Owner == owner && (name == null || e.Name == name));
+        internal static bool Pending(MonoBehaviour owner, string name) => s_All.Any(e => e.Owner == owner && e.Name == name);
 
         // Due calls in time order on scaled time; a repeating call catches up if a frame spans several periods.
         internal static void Run()

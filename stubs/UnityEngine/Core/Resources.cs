@@ -32,7 +32,6 @@ namespace UnityEngine
             return Prefab.Concat(Image).Concat(Text).Concat(Audio).Concat(Fonts).ToArray();
         }
 
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -84,11 +83,9 @@ namespace UnityEngine
         }
 
         // Loads at once; the request reports done on the next frame.
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type)
+        public static ResourceRequest LoadAsync(string path)
         {
-            var r = new ResourceRequest { m_Asset = Load(path, type) };
+            var r = new ResourceRequest { m_Asset = Load(path, typeof(Object)) };
             Player.NextFrame(() => r.isDone = true);
             return r;
         }
@@ -125,7 +122,7 @@ namespace UnityEngine
         internal static object New(Type t) => t.GetConstructor(Declared, null, Type.EmptyTypes, null) != null || t.IsValueType
             ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 
-        // {"name", "active", "layer", "tag", "components": [{"type": full name, member: value...}], "children": [...]}
+        // {"name", "active", "components": [{"type": full name, member: value...}], "children": [...]}
         internal static GameObject ReadPrefab(string file)
         {
             var pending = new List<(Object target, JObject json)>();
@@ -139,8 +136,6 @@ namespace UnityEngine
         {
             var go = new GameObject((string)j["name"] ?? "GameObject", true);
             go.m_ActiveSelf = (bool?)j["active"] ?? true;
-            go.layer = (int?)j["layer"] ?? 0;
-            if (j["tag"] != null) go.tag = (string)j["tag"];
             go.transform.Attach(parent);
             foreach (var cj in (j["components"] as JArray ?? new JArray()).OfType<JObject>())
             {
@@ -235,7 +230,7 @@ namespace UnityEngine
     {
         const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original, Transform parent)
         {
             if (!Object.IsAlive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject;
@@ -253,15 +248,14 @@ namespace UnityEngine
             root.name = src.name + "(Clone)";
             var t = root.transform;
             if (!(parent is null)) t.Attach(parent);
-            if (parent is null || worldSpace) { t.position = src.transform.position; t.rotation = src.transform.rotation; }
-            if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
+            if (parent is null) { t.position = src.transform.position; t.rotation = src.transform.rotation; }
             Lifecycle.RefreshTree(t); // Awake/OnEnable after every field is set
             return original is Component oc ? map[oc] : root;
         }
 
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name, false) { layer = src.layer, tag = src.tag };
+            var go = new GameObject(src.name, false) { layer = src.layer };
             go.m_ActiveSelf = src.m_ActiveSelf;
             if (src.transform is RectTransform) go.transform.MakeRect();
             go.transform.Attach(parent);

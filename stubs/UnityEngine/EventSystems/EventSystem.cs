@@ -12,30 +12,22 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
-    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
-    public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
 
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public bool used { get; private set; }
-        public void Use() { used = true; }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public InputButton button { get; set; } = InputButton.Left;
-        public Vector2 position { get; set; }
-        public GameObject pointerPress { get; set; }
     }
 
     /// <summary>The scene's event system: keeps the selected object and tells it of selection changes.</summary>
     public class EventSystem : UIBehaviour
     {
         static readonly List<EventSystem> s_Systems = new List<EventSystem>();
-        public static EventSystem current { get => s_Systems.Count > 0 ? s_Systems[0] : null; set { if (value != null) { s_Systems.Remove(value); s_Systems.Insert(0, value); } } }
+        public static EventSystem current => s_Systems.Count > 0 ? s_Systems[0] : null;
         GameObject m_Selected;
         public GameObject currentSelectedGameObject => m_Selected;
         public bool alreadySelecting { get; private set; }
@@ -55,9 +47,7 @@ namespace UnityEngine.EventSystems
         protected override void OnDisable() { s_Systems.Remove(this); base.OnDisable(); }
     }
 
-    public abstract class BaseInputModule : UIBehaviour { }
-
-    public class StandaloneInputModule : BaseInputModule { }
+    public class StandaloneInputModule : UIBehaviour { }
 
     /// <summary>Sends an event to the handlers on one GameObject (what an input module does on a tap).</summary>
     public static class ExecuteEvents
@@ -70,8 +60,6 @@ namespace UnityEngine.EventSystems
         public static readonly EventFunction<IPointerClickHandler> pointerClickHandler = (h, d) => h.OnPointerClick((PointerEventData)d);
         public static readonly EventFunction<ISelectHandler> selectHandler = (h, d) => h.OnSelect(d);
         public static readonly EventFunction<IDeselectHandler> deselectHandler = (h, d) => h.OnDeselect(d);
-        public static readonly EventFunction<ISubmitHandler> submitHandler = (h, d) => h.OnSubmit(d);
-        public static readonly EventFunction<ICancelHandler> cancelHandler = (h, d) => h.OnCancel(d);
 
         /// <summary>Calls the function on every active, enabled component of target implementing T; true when one handled it.</summary>
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler

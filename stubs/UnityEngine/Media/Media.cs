@@ -9,27 +9,20 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        readonly Dictionary<string, int> m_Ints = new Dictionary<string, int>();
         readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         /// <summary>Every trigger set, in order (stand-in only: there is no state machine to consume them).</summary>
         public List<string> TriggerHistory { get; } = new List<string>();
 
         public void SetTrigger(string name) { m_Bools[name] = true; TriggerHistory.Add(name); }
         public void ResetTrigger(string name) => m_Bools[name] = false;
-        public void SetBool(string name, bool value) => m_Bools[name] = value;
         public bool GetBool(string name) => m_Bools.TryGetValue(name, out var v) && v;
         public void SetFloat(string name, float value) => m_Floats[name] = value;
         public float GetFloat(string name) => m_Floats.TryGetValue(name, out var v) ? v : 0f;
-        public void SetInteger(string name, int value) => m_Ints[name] = value;
-        public int GetInteger(string name) => m_Ints.TryGetValue(name, out var v) ? v : 0;
     }
 
     public class AudioClip : Object
     {
-        public int samples { get; private set; }
-        public int frequency { get; private set; }
-        public int channels { get; private set; }
-        public float length => frequency > 0 ? (float)samples / frequency : 0f;
+        internal float m_Length;
 
         /// <summary>A clip from a sound file; a WAV header gives its length, other files count as empty clips.</summary>
         internal static AudioClip FromFile(string path)
@@ -38,13 +31,13 @@ namespace UnityEngine
             try
             {
                 byte[] b = File.ReadAllBytes(path);
-                int bits = 16;
+                int bits = 16, channels = 0, frequency = 0;
                 for (int i = 12; i + 8 <= b.Length;)
                 {
                     string id = System.Text.Encoding.ASCII.GetString(b, i, 4);
                     int size = BitConverter.ToInt32(b, i + 4);
-                    if (id == "fmt " && i + 24 <= b.Length) { clip.channels = BitConverter.ToInt16(b, i + 10); clip.frequency = BitConverter.ToInt32(b, i + 12); bits = BitConverter.ToInt16(b, i + 22); }
-                    else if (id == "data" && clip.channels > 0 && bits > 0) clip.samples = Math.Min(size, b.Length - i - 8) / (clip.channels * bits / 8);
+                    if (id == "fmt " && i + 24 <= b.Length) { channels = BitConverter.ToInt16(b, i + 10); frequency = BitConverter.ToInt32(b, i + 12); bits = BitConverter.ToInt16(b, i + 22); }
+                    else if (id == "data" && channels > 0 && bits > 0 && frequency > 0) clip.m_Length = (float)(Math.Min(size, b.Length - i - 8) / (channels * bits / 8)) / frequency;
                     i += 8 + size + (size & 1);
                 }
             }
@@ -55,9 +48,7 @@ namespace UnityEngine
 
     public static class AudioListener
     {
-        static AudioListener() { StandIn.Player.OnReset += () => { pause = false; volume = 1f; }; }
         public static bool pause { get; set; }
-        public static float volume { get; set; } = 1f;
     }
 
     /// <summary>Plays silently: playing from Play until the delay plus the clip's length has passed, unless it loops.</summary>
@@ -71,13 +62,12 @@ namespace UnityEngine
         float m_Start;
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
-        public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-        public bool isPlaying => m_Playing && m_Clip != null && (m_Loop || Time.unscaledTime - m_Start < m_Clip.length);
+        public bool isPlaying => m_Playing && m_Clip != null && (m_Loop || Time.realtimeSinceStartup - m_Start < m_Clip.m_Length);
 
         public void Play() => PlayDelayed(0f);
-        public void PlayDelayed(float delay) { m_Playing = true; m_Start = Time.unscaledTime + delay; }
+        public void PlayDelayed(float delay) { m_Playing = true; m_Start = Time.realtimeSinceStartup + delay; }
         public void Stop() => m_Playing = false;
 
         void OnEnable() { if (m_PlayOnAwake && m_Clip != null) Play(); }
@@ -91,7 +81,6 @@ namespace UnityEngine
         bool m_Told, m_Playing;
         bool Playing => m_Told ? m_Playing : m_PlayOnAwake && gameObject.activeInHierarchy;
         public bool isPlaying => Playing;
-        public bool isStopped => !Playing;
 
         public void Play(bool withChildren = true) => Each(withChildren, p => p.m_Playing = true);
         public void Stop(bool withChildren = true) => Each(withChildren, p => p.m_Playing = false);
@@ -104,18 +93,16 @@ namespace UnityEngine
 
     public static class Gizmos
     {
-        public static Color color { get; set; } = Color.white;
         public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 
     public static class ScreenCapture
     {
         /// <summary>At the end of the frame writes a blank PNG of the screen size; a relative name goes under persistentDataPath.</summary>
-        public static void CaptureScreenshot(string filename) => CaptureScreenshot(filename, 1);
-        public static void CaptureScreenshot(string filename, int superSize)
+        public static void CaptureScreenshot(string filename)
         {
             string path = Path.Combine(Application.persistentDataPath, filename);
-            int w = Screen.width * Math.Max(1, superSize), h = Screen.height * Math.Max(1, superSize);
+            int w = Screen.width, h = Screen.height;
             StandIn.Player.AtEndOfFrame(() =>
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));

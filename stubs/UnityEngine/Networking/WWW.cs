@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) => m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
         public byte[] data
         {
             get
@@ -34,16 +32,12 @@ namespace UnityEngine
     {
         readonly Task<WebResult> m_Task;
 
-        public WWW(string url) : this(url, (byte[])null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        public WWW(string url) : this(url, null) { }
+        public WWW(string url, byte[] postData)
         {
-            this.url = url;
-            m_Task = WebTransfer.Start(postData == null ? "GET" : "POST", url, postData, null, headers);
+            m_Task = WebTransfer.Start(postData == null ? "GET" : "POST", url, postData);
         }
 
-        public string url { get; }
         public bool isDone => m_Task.IsCompleted;
         public override bool keepWaiting => !isDone;
         WebResult Result => isDone ? m_Task.Result : null;

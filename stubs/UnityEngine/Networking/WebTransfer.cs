@@ -1,6 +1,5 @@
 // Stand-in for the transport under Unity's web classes: real HTTP with HttpClient off the main thread, honouring Settings.Redirect and Settings.Online.
 using System;
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -33,17 +32,16 @@ namespace UnityEngine.Networking
         }
 
         /// <summary>Starts the request; offline it fails at once without sending.</summary>
-        internal static Task<WebResult> Start(string method, string url, byte[] body, string contentType, IDictionary<string, string> headers)
+        internal static Task<WebResult> Start(string method, string url, byte[] body)
         {
             if (!Player.Settings.Online)
                 return Task.FromResult(new WebResult { Error = "Cannot resolve destination host" });
             if (!Uri.TryCreate(url, UriKind.Absolute, out Uri uri) || (uri.Scheme != "http" && uri.Scheme != "https"))
                 return Task.FromResult(new WebResult { Error = "Malformed URL" });
-            var headerCopy = headers != null ? new Dictionary<string, string>(headers) : new Dictionary<string, string>();
-            return Task.Run(() => Send(method, uri, body, contentType, headerCopy));
+            return Task.Run(() => Send(method, uri, body));
         }
 
-        static async Task<WebResult> Send(string method, Uri uri, byte[] body, string contentType, Dictionary<string, string> headers)
+        static async Task<WebResult> Send(string method, Uri uri, byte[] body)
         {
             var result = new WebResult();
             try
@@ -53,13 +51,7 @@ namespace UnityEngine.Networking
                 if (body != null)
                 {
                     req.Content = new ByteArrayContent(body);
-                    req.Content.Headers.TryAddWithoutValidation("Content-Type", contentType ?? "application/x-www-form-urlencoded");
-                }
-                foreach (var h in headers)
-                {
-                    if (h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase) && req.Content != null)
-                    { req.Content.Headers.Remove("Content-Type"); req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value); }
-                    else req.Headers.TryAddWithoutValidation(h.Key, h.Value);
+                    req.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
                 }
                 using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(60));
                 using var resp = await s_Client.SendAsync(req, cts.Token).ConfigureAwait(false);

@@ -1,15 +1,8 @@
-// Stand-in for Unity's physics queries: Collider, BoxCollider (world-aligned boxes) and Physics.Raycast/Linecast.
+// Stand-in for Unity's physics queries: Collider, BoxCollider (world-aligned boxes) and Physics.Raycast.
 
 namespace UnityEngine
 {
-    public abstract class Collider : Component
-    {
-        [SerializeField] bool m_Enabled = true;
-        [SerializeField] bool m_IsTrigger;
-        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-        public abstract Bounds bounds { get; }
-    }
+    public abstract class Collider : Component { }
 
     public class BoxCollider : Collider
     {
@@ -19,7 +12,7 @@ namespace UnityEngine
         public Vector3 size { get => m_Size; set => m_Size = value; }
 
         /// <summary>World-aligned box: the centre placed by the transform, the size scaled by its scale (rotation ignored).</summary>
-        public override Bounds bounds
+        public Bounds bounds
         {
             get
             {
@@ -31,46 +24,22 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
+        public const int DefaultRaycastLayers = ~(1 << 2); // all but the Ignore Raycast layer
 
-        /// <summary>Nearest enabled BoxCollider of an active object on the mask's layers that the ray meets within maxDistance.</summary>
+        /// <summary>Nearest BoxCollider of an active object on the mask's layers that the ray meets within maxDistance.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = default;
             bool found = false;
             foreach (var c in Object.FindObjectsOfType<BoxCollider>())
             {
-                if (!c.enabled || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (!c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 Bounds b = c.bounds;
                 if (!b.IntersectRay(ray, out float d) || d > maxDistance || (found && d >= hitInfo.distance)) continue;
-                Vector3 p = ray.GetPoint(d);
-                hitInfo = new RaycastHit { point = p, distance = d, collider = c, normal = FaceNormal(b, p, ray.direction) };
+                hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c };
                 found = true;
             }
             return found;
-        }
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Raycast(ray, out _, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-            => Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-            => Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
-
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
-            => Raycast(new Ray(start, end - start), out hitInfo, Vector3.Distance(start, end), layerMask);
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) => Linecast(start, end, out _, layerMask);
-
-        static Vector3 FaceNormal(Bounds b, Vector3 p, Vector3 dir)
-        {
-            Vector3 lo = b.min, hi = b.max;
-            for (int i = 0; i < 3; i++)
-            {
-                var n = Vector3.zero;
-                if (Mathf.Abs(p[i] - lo[i]) < 1e-4f) { n[i] = -1; return n; }
-                if (Mathf.Abs(p[i] - hi[i]) < 1e-4f) { n[i] = 1; return n; }
-            }
-            return -dir;
         }
     }
 }

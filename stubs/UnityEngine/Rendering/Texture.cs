@@ -6,45 +6,41 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, DXT1 = 10 }
 
     public class Texture : Object
     {
         protected int m_Width, m_Height;
-        public virtual int width { get => m_Width; set => m_Width = value; }
-        public virtual int height { get => m_Height; set => m_Height = value; }
+        public int width => m_Width;
+        public int height => m_Height;
     }
 
     /// <summary>A texture holding RGBA pixels (rows top to bottom as decoded).</summary>
     public class Texture2D : Texture
     {
         byte[] m_Pixels;
-        public TextureFormat format { get; private set; }
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            m_Width = Math.Max(1, width); m_Height = Math.Max(1, height); format = textureFormat;
+            m_Width = Math.Max(1, width); m_Height = Math.Max(1, height);
             m_Pixels = new byte[m_Width * m_Height * 4];
         }
 
         /// <summary>Decodes PNG or JPEG data, resizing the texture to the image; false (texture unchanged) when the data is no image.</summary>
-        public bool LoadImage(byte[] data) => LoadImage(data, false);
-        public bool LoadImage(byte[] data, bool markNonReadable)
+        public bool LoadImage(byte[] data)
         {
             if (data == null || data.Length == 0) return false;
             try
             {
                 var img = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
                 m_Width = img.Width; m_Height = img.Height; m_Pixels = img.Data;
-                format = TextureFormat.RGBA32;
                 return true;
             }
             catch (Exception) { return false; }
         }
 
         public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
 
         public byte[] EncodeToPNG()
         {
@@ -78,17 +74,13 @@ namespace UnityEngine
 
     public class Font : Object
     {
-        public Font() { }
-        public Font(string name) { this.name = name; }
         /// <summary>A font asset from a .ttf/.otf file (only its name is kept: nothing is rendered).</summary>
-        internal static Font FromFile(string path) => new Font(Path.GetFileNameWithoutExtension(path));
+        internal static Font FromFile(string path) => new Font { name = Path.GetFileNameWithoutExtension(path) };
     }
 
     public class Material : Object
     {
-        public Material() { }
-        public Material(Material source) { if (source != null) { name = source.name; mainTexture = source.mainTexture; color = source.color; } }
+        public Material(Material source) { if (source != null) { name = source.name; mainTexture = source.mainTexture; } }
         public Texture mainTexture { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 }

@@ -22,7 +22,7 @@ namespace UnityEngine.UI
     /// <summary>Base of the controls: tracks pointer and selection state and shows it through DoStateTransition.</summary>
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { ColorTint = 1 }
         protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
 
         [SerializeField] Transition m_Transition = Transition.ColorTint;
@@ -31,7 +31,7 @@ namespace UnityEngine.UI
         [SerializeField] Graphic m_TargetGraphic;
         bool isPointerInside, isPointerDown, hasSelection;
 
-        public Transition transition { get => m_Transition; set { m_Transition = value; OnSetProperty(); } }
+        public Transition transition => m_Transition;
         public ColorBlock colors { get => m_Colors; set { m_Colors = value; OnSetProperty(); } }
         public Graphic targetGraphic { get => m_TargetGraphic; set { m_TargetGraphic = value; OnSetProperty(); } }
         public bool interactable
@@ -78,7 +78,7 @@ namespace UnityEngine.UI
 
         protected virtual void DoStateTransition(SelectionState state, bool instant)
         {
-            if (!gameObject.activeInHierarchy || m_Transition != Transition.ColorTint || m_TargetGraphic == null) return;
+            if (!gameObject.activeInHierarchy || m_TargetGraphic == null) return;
             Color c = state switch
             {
                 SelectionState.Highlighted => m_Colors.highlightedColor,
@@ -90,21 +90,14 @@ namespace UnityEngine.UI
             m_TargetGraphic.CrossFadeColor(c * m_Colors.colorMultiplier, instant ? 0f : m_Colors.fadeDuration, true, true);
         }
 
-        public virtual void Select()
-        {
-            if (EventSystem.current != null && !EventSystem.current.alreadySelecting) EventSystem.current.SetSelectedGameObject(gameObject);
-        }
-
         public virtual void OnPointerDown(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
             if (IsInteractable() && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject, eventData);
             isPointerDown = true;
             Evaluate(eventData);
         }
         public virtual void OnPointerUp(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
             isPointerDown = false;
             Evaluate(eventData);
         }
@@ -114,18 +107,16 @@ namespace UnityEngine.UI
         public virtual void OnDeselect(BaseEventData eventData) { hasSelection = false; Evaluate(eventData); }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+        public ButtonClickedEvent onClick => m_OnClick;
 
-        void Press() { if (IsActive() && IsInteractable()) m_OnClick.Invoke(); }
-        public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) Press(); }
-        public virtual void OnSubmit(BaseEventData eventData) => Press();
+        public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) m_OnClick.Invoke(); }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
@@ -150,7 +141,7 @@ namespace UnityEngine.UI
         {
             if (m_IsOn == value) return;
             m_IsOn = value;
-            if (m_Group != null && IsActive() && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
+            if (m_Group != null && IsActive() && (m_IsOn || !m_Group.AnyTogglesOn()))
             {
                 m_IsOn = true;
                 m_Group.NotifyToggleOn(this, sendCallback);
@@ -158,17 +149,13 @@ namespace UnityEngine.UI
             if (sendCallback) onValueChanged.Invoke(m_IsOn);
         }
 
-        void InternalToggle() { if (IsActive() && IsInteractable()) isOn = !isOn; }
-        public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) InternalToggle(); }
-        public virtual void OnSubmit(BaseEventData eventData) => InternalToggle();
+        public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
     }
 
     /// <summary>Keeps at most one of its toggles on.</summary>
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] bool m_AllowSwitchOff;
         readonly List<Toggle> m_Toggles = new List<Toggle>();
-        public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
 
         internal void RegisterToggle(Toggle t) { if (!m_Toggles.Contains(t)) m_Toggles.Add(t); }
         internal void UnregisterToggle(Toggle t) => m_Toggles.Remove(t);
@@ -180,13 +167,13 @@ namespace UnityEngine.UI
                 if (t != toggle) t.Set(false, sendCallback);
         }
 
-        /// <summary>Without switch-off, one toggle must be on: the first registered one if none is.</summary>
+        /// <summary>One toggle must be on: the first registered one if none is.</summary>
         protected override void Start()
         {
             base.Start();
             var on = m_Toggles.Where(t => t.isOn).ToList();
             if (on.Count > 1) NotifyToggleOn(on[0]);
-            else if (on.Count == 0 && !m_AllowSwitchOff && m_Toggles.Count > 0) m_Toggles[0].isOn = true;
+            else if (on.Count == 0 && m_Toggles.Count > 0) m_Toggles[0].isOn = true;
         }
     }
 
@@ -199,7 +186,7 @@ namespace UnityEngine.UI
         [SerializeField] protected float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public SliderEvent onValueChanged => m_OnValueChanged;
         public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
         public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
@@ -222,28 +209,8 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [SerializeField] protected Text m_TextComponent;
         [SerializeField] protected string m_Text = string.Empty;
-        [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-
-        public Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
-        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public string text
-        {
-            get => m_Text;
-            set
-            {
-                value ??= string.Empty;
-                if (m_Text == value) return;
-                m_Text = value;
-                UpdateLabel();
-                m_OnValueChanged.Invoke(m_Text);
-            }
-        }
-
-        protected override void OnEnable() { base.OnEnable(); UpdateLabel(); }
-        void UpdateLabel() { if (m_TextComponent != null) m_TextComponent.text = m_Text; }
+        public string text { get => m_Text; set => m_Text = value ?? string.Empty; }
     }
 
     public class Dropdown : Selectable
@@ -252,21 +219,18 @@ namespace UnityEngine.UI
         public class OptionData
         {
             [SerializeField] string m_Text;
-            public OptionData() { }
             public OptionData(string text) { m_Text = text; }
-            public string text { get => m_Text; set => m_Text = value; }
+            public string text => m_Text;
         }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
-        [SerializeField] Text m_CaptionText;
         [SerializeField] List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] int m_Value;
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
-        public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
-        public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        /// <summary>Clamped to the options; a change refreshes the caption and raises onValueChanged.</summary>
+        public List<OptionData> options => m_Options;
+        public DropdownEvent onValueChanged => m_OnValueChanged;
+        /// <summary>Clamped to the options; a change raises onValueChanged.</summary>
         public int value
         {
             get => m_Value;
@@ -276,18 +240,8 @@ namespace UnityEngine.UI
                 value = Mathf.Clamp(value, 0, m_Options.Count - 1);
                 if (value == m_Value) return;
                 m_Value = value;
-                RefreshShownValue();
                 m_OnValueChanged.Invoke(m_Value);
             }
         }
-
-        public void RefreshShownValue()
-        {
-            var data = m_Options.Count > 0 && m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value] : null;
-            if (m_CaptionText != null) m_CaptionText.text = data != null && data.text != null ? data.text : string.Empty;
-        }
-
-
-        protected override void Start() { base.Start(); RefreshShownValue(); }
     }
 }

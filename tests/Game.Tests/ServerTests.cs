@@ -185,7 +185,11 @@ namespace Game.Tests
             Assert.False(toggles[0].NewMark.activeSelf);
             Assert.Equal("1001", data.CurrentActivityID);
             Assert.Equal(2f, Get<GameObject>(view, "mVerticlePanel").transform.localScale.x);
-            view.BackButton();
+            Func<string, Button> tap = name => view.transform.Find("VerticlePanel/" + name).GetComponent<Button>();
+            tap("ButtonJoin").onClick.Invoke();
+            tap("ButtonView").onClick.Invoke();
+            Assert.Equal("https://testrelay.playhub.example:16889/activity?sgid=" + Sgid + "&channel=" + Channel + "&actid=1001", SGAndroidUtilAgent.LastUrl);
+            tap("ButtonBack").onClick.Invoke();
             Assert.True(!view.gameObject.activeSelf && !tag.activeSelf && button.activeSelf);
             Assert.Equal((1, 1), (PlayerPrefs.GetInt("SGActivity.Look.1001"), PlayerPrefs.GetInt("SGActivity.Look.1002")));
             Assert.True(RunUntil(() => Logs("actbtnclick").Count == 1));

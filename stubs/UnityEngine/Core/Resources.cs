@@ -8,7 +8,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json.Linq;
-using UnityEngine.Events;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -272,14 +271,13 @@ namespace UnityEngine
             return go;
         }
 
-        // Serialized fields: public or [SerializeField], not [NonSerialized], static, readonly or UnityEvents.
+        // Serialized fields: public or [SerializeField], not [NonSerialized], static or readonly (so a UnityEvent keeps its persistent calls, not its listeners).
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
         {
             for (var t = src.GetType(); t != null && t != typeof(Object); t = t.BaseType)
                 foreach (var f in t.GetFields(Declared))
                 {
                     if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
-                    if (typeof(UnityEventBase).IsAssignableFrom(f.FieldType)) continue;
                     if (TryClone(f.GetValue(src), f.FieldType, map, depth, out var v)) f.SetValue(dst, v);
                 }
         }

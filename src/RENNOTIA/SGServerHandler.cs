@@ -81,7 +81,7 @@ namespace RENNOTIA
         }
 
         /// <summary>
-        /// Does nothing when offline, and nothing for a service value other than PAYMENT or
+        /// Does nothing when offline, and nothing for a service value other than PAYSAVE or
         /// RESTOREDATA.
         /// </summary>
         public void OnPayment(SGServer_PaymentService _PaymentService, SGMemberInfo _info, string _paydata)
@@ -927,15 +927,12 @@ namespace RENNOTIA
                             else
                             {
                                 Activity_Version = Newtonsoft.Json.JsonConvert.SerializeObject(jsonObj.actver);
-                                // versionData is set only when the activity version changes; after
-                                // a restart with the same version it stays null and
-                                // GetActivityContents returns null.
-                                versionData = jsonObj;                                
+                            }
+                            versionData = jsonObj;                                
 
-                                if (SGSingleton<SGServer>.Get.GetActivityInfo != null)
-                                {
-                                    SGSingleton<SGServer>.Get.GetActivityInfo();
-                                }
+                            if (SGSingleton<SGServer>.Get.GetActivityInfo != null)
+                            {
+                                SGSingleton<SGServer>.Get.GetActivityInfo();
                             }
                         }
                     }

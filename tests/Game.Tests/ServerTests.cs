@@ -214,6 +214,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Job12_ARestartOnTheSameDataGetsTheSameActivities()
+        {
+            Boot();
+            Func<string> ids = () => string.Join(",", Singleton<SGActivityGameData>.Instance.ActivityList.Select(a => a.ID));
+            Assert.True(RunUntil(() => ids() == "1001,1002"));
+            Player.Quit();
+            Player.Reset();
+            Assert.True(RunUntil(() => ids() == "1001,1002"));
+        }
+
+        [Fact]
         public void Job13_PromotionShareAndActivityUrls()
         {
             var s = Boot();

@@ -103,7 +103,8 @@ namespace RENNOTIA
             else
             {
                 // After sleep ends, the window moves to start today at SleepStart and end tomorrow
-                // at SleepEnd, keeping only the hour and minute.
+                // at SleepEnd, keeping only the hour and minute; a window that ends on the day it
+                // starts (00:00 to 07:00) starts tomorrow too.
                 if (DateTime.Compare(nowTime, SGTimeData.RestTime.BreakReminder.SleepEnd) >= 0)
                 {
                     DateTime newSleepStartTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, SGTimeData.RestTime.BreakReminder.SleepStart.Hour, SGTimeData.RestTime.BreakReminder.SleepStart.Minute, 0);
@@ -113,6 +114,10 @@ namespace RENNOTIA
                     nowTime = nowTime.AddDays(1);
                     DateTime newSleepEndTime = new DateTime(nowTime.Year, nowTime.Month, nowTime.Day, SGTimeData.RestTime.BreakReminder.SleepEnd.Hour, SGTimeData.RestTime.BreakReminder.SleepEnd.Minute, 0);
                     SGTimeData.RestTime.BreakReminder.SleepEnd = newSleepEndTime;
+                    if (newSleepEndTime.TimeOfDay > newSleepStartTime.TimeOfDay)
+                    {
+                        SGTimeData.RestTime.BreakReminder.SleepStart = newSleepStartTime.AddDays(1);
+                    }
                     SGTimeData.SaveRestTime();
                     UISingleton<SGTimer>.Get.SetSleepingTimer();
                 }
@@ -138,8 +143,7 @@ namespace RENNOTIA
             Visible = true;
             mRemainTime = endTime.Subtract(now);
             updateCountdownText();
-            // The repeat starts with no delay, so the first tick subtracts one second right away.
-            InvokeRepeating(COUNTDOWNFUNC, 0, 1f);
+            InvokeRepeating(COUNTDOWNFUNC, 1f, 1f);
         }
 
         //解除休息呼叫

@@ -165,12 +165,17 @@ namespace RENNOTIA
                     DateTime todayEnd = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, SleepEnd.Hour, SleepEnd.Minute, 0);
                     //判斷當前時間介於曆法上 今日SleepStart & 明日SleepEnd 之間
                     DateTime todayBegin = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, SleepStart.Hour, SleepStart.Minute, 0);
-                    // Otherwise the next window starts today and ends tomorrow; a window that ends
-                    // on the same day as it starts still gets its end put on the next day here.
+                    // Otherwise the next window starts today and ends tomorrow.
                     DateTime tomorrowEnd = new DateTime(todayStart.Year, todayStart.Month, todayStart.Day, SleepEnd.Hour, SleepEnd.Minute, 0);
+                    // A window that ends on the day it starts (00:00 to 07:00) begins on the day it
+                    // ends: today's is the one ending today, the next one begins tomorrow.
+                    if (todayEnd.TimeOfDay > todayBegin.TimeOfDay)
+                    {
+                        yestBegin = todayBegin;
+                        todayBegin = todayBegin.AddDays(1);
+                    }
 
-                    if (DateTime.Compare(DateTime.Now, yestBegin) >= 0 &&
-                        DateTime.Compare(DateTime.Now, todayEnd) < 0)
+                    if (DateTime.Compare(DateTime.Now, todayEnd) < 0)
                     {
                         SGTimeData.RestTime.BreakReminder.SleepStart = yestBegin;
                         SGTimeData.RestTime.BreakReminder.SleepEnd = todayEnd;
@@ -184,8 +189,8 @@ namespace RENNOTIA
                     SGTimeData.SaveRestTime();
 
                     // Runs again with the saved dates, so it either enters the window or schedules
-                    // onSleepingTime; it returns false even if the new window is already active.
-                    SetSleepingTimer();
+                    // onSleepingTime, and answers whether the new window is already active.
+                    return SetSleepingTimer();
                 }
             }
             else

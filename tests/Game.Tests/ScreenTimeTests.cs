@@ -144,13 +144,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SleepWindowLocksUntilItsEndMovesOnAndIsCappedAt14Hours()
+        public void SleepWindowLocksUntilItsEndMovesToItsNextTimeAndIsCappedAt14Hours()
         {
             var tc = Fresh();
             tc.RemainPlayTime = tc.PlayTime;
             var br = SGTimeData.RestTime.BreakReminder;
             br.SleepingReminder = true;
-            DateTime start = DateTime.Now.AddHours(-1), end = DateTime.Now.AddSeconds(2.5);
+            // a window that ended an hour ago (00:00 to 07:00 at 15:00): a timer for its next time, no lock
+            br.SleepStart = DateTime.Now.AddHours(-2);
+            br.SleepEnd = DateTime.Now.AddHours(-1);
+            Timer.SetRestTimer();
+            Assert.False(SGRest.Visible);
+            Assert.True(Timer.IsInvoking("onSleepingTime") && Timer.IsInvoking("onPlayTimeEnd"));
+            Timer.StopAllTimer();
+
+            DateTime end = DateTime.Now.AddSeconds(2.5), start = end.AddHours(-1);
             br.SleepStart = start;
             br.SleepEnd = end;
             Timer.SetRestTimer();
@@ -160,15 +168,27 @@ namespace Game.Tests
             Assert.Matches("^00:0[12]$", r.TextCountDown.text);
             Assert.Equal(SGTextConst.S(1115), r.TextUnlock.text);
             string shown = r.TextCountDown.text;
-            Player.Tick(0.1f);
+            // the countdown in step with the wall clock: the lock closes at the window's end
+            for (int i = 0; i < 100 && SGRest.Visible; i++)
+            {
+                Thread.Sleep(100);
+                Player.Tick(0.1f);
+                Assert.True(SGRest.Visible || DateTime.Now >= end);
+            }
             Assert.NotEqual(shown, r.TextCountDown.text);
-            Assert.True(SGRest.Visible);
-            while (DateTime.Now <= end) Thread.Sleep(50);
-            Player.Run(2.1f);
             Assert.False(SGRest.Visible);
-            Assert.Equal(DateTime.Today.AddHours(start.Hour).AddMinutes(start.Minute), br.SleepStart);
-            Assert.Equal(DateTime.Today.AddDays(1).AddHours(end.Hour).AddMinutes(end.Minute), br.SleepEnd);
+            Assert.Equal(new TimeSpan(start.Hour, start.Minute, 0), br.SleepStart.TimeOfDay);
+            Assert.InRange(br.SleepStart, DateTime.Now, DateTime.Now.AddDays(1));
+            Assert.Equal(br.SleepStart.AddHours(1), br.SleepEnd);
             Assert.Equal(br.SleepEnd.Ticks.ToString(), Saved("BR_SleepEnd"));
+            Assert.True(Timer.IsInvoking("onSleepingTime"));
+
+            // yesterday's window moved to today is on now: the lock, and no play timer under it
+            br.SleepStart = DateTime.Now.AddDays(-1).AddHours(-1);
+            br.SleepEnd = br.SleepStart.AddHours(2);
+            Timer.SetRestTimer();
+            Assert.True(SGRest.Visible);
+            Assert.False(Timer.IsInvoking("onPlayTimeEnd"));
 
             // an end two days after the start is pulled back to the day after it
             br.SleepStart = DateTime.Now.AddSeconds(-1);

@@ -7,6 +7,8 @@ public class AudioManager : MonoBehaviour
 {
     private AudioSource m_backgroundSource;
 
+    private AudioProperties m_properties;
+
     private Coroutine m_fade;
 
     private readonly Dictionary<VoiceOverCharacterSource, AudioSource> m_voiceSources = new Dictionary<VoiceOverCharacterSource, AudioSource>();
@@ -19,9 +21,22 @@ public class AudioManager : MonoBehaviour
     private void Awake()
     {
         m_backgroundSource = gameObject.AddComponent<AudioSource>();
+        m_properties = AudioProperties.Instance;
+        m_properties.MusicVolumeChanged += OnMusicVolumeChanged;
     }
 
-    /// <summary>Switches the looping background music to clip, fading it in over fadeTime seconds.</summary>
+    private void OnDestroy()
+    {
+        if (m_properties != null)
+            m_properties.MusicVolumeChanged -= OnMusicVolumeChanged;
+    }
+
+    private void OnMusicVolumeChanged(float volume)
+    {
+        m_backgroundSource.volume = volume;
+    }
+
+    /// <summary>Switches the looping background music to clip, fading it in to the music volume over fadeTime seconds.</summary>
     public void PlayBackgroundSound(AudioClip clip, float fadeTime)
     {
         if (clip == null)
@@ -40,10 +55,10 @@ public class AudioManager : MonoBehaviour
     {
         for (float t = 0; t < fadeTime; t += Time.deltaTime)
         {
-            m_backgroundSource.volume = t / fadeTime;
+            m_backgroundSource.volume = t / fadeTime * m_properties.MusicVolume;
             yield return null;
         }
-        m_backgroundSource.volume = 1;
+        m_backgroundSource.volume = m_properties.MusicVolume;
     }
 
     /// <summary>Plays clip in the voice of source after delay seconds.</summary>

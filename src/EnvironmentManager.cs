@@ -1,6 +1,5 @@
 // Stand-in for the game's EnvironmentManager: which place of the world is shown, and the moves between them.
 using System;
-using System.Collections;
 using UnityEngine;
 
 public class EnvironmentTransitionEventArgs : EventArgs
@@ -18,9 +17,6 @@ public class EnvironmentManager : MonoBehaviour
     public event Action<EnvironmentTransitionEventArgs> BeginTransition;
     public event Action EndTransition;
 
-    /// <summary>Seconds between the begin and the end of a transition.</summary>
-    private const float TransitionTime = 0.5f;
-
     [SerializeField]
     private Environment m_currentEnvironment;
 
@@ -35,21 +31,13 @@ public class EnvironmentManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Makes the environment current, raising BeginTransition at once and EndTransition once the
-    /// transition time has passed.
+    /// Makes the environment current, raising BeginTransition and then EndTransition.
     /// </summary>
     public void SetCurrentEnvironment(Environment environment)
     {
-        StopAllCoroutines();
         m_currentEnvironment = environment;
         if (BeginTransition != null)
             BeginTransition(new EnvironmentTransitionEventArgs(environment));
-        StartCoroutine(FinishTransition());
-    }
-
-    private IEnumerator FinishTransition()
-    {
-        yield return new WaitForSeconds(TransitionTime);
         if (EndTransition != null)
             EndTransition();
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace Game.Tests
@@ -117,11 +118,17 @@ namespace Game.Tests
             PlayerPrefs.SetFloat("VolumeMusic", 0.25f);
             var audio = AudioProperties.Instance;
             Assert.Equal(0.25f, audio.MusicVolume);
+            var music = new GameObject("Audio").AddComponent<AudioManager>();
+            music.PlayBackgroundSound(H.Clip(1), 0.5f);
+            Player.Run(0.6f);
+            var source = music.GetComponent<AudioSource>();
+            Assert.Equal(0.25f, source.volume);
             var heard = new List<float>();
             audio.MusicVolumeChanged += heard.Add;
             audio.MusicVolume = 0.5f;
             audio.MusicVolume = 0.5f;
             Assert.Equal(new[] { 0.5f }, heard);
+            Assert.Equal(0.5f, source.volume);
             Assert.Equal(0.5f, PlayerPrefs.GetFloat("VolumeMusic"));
         }
     }

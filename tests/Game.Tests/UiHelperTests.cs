@@ -212,10 +212,10 @@ public class UiHelperTests : TestBase
         Send(ExecuteEvents.pointerEnterHandler, Color.yellow);
         Send(ExecuteEvents.pointerDownHandler, Color.red);
         Assert.Equal(root.gameObject, es.currentSelectedGameObject);
-        Send(ExecuteEvents.pointerUpHandler, Color.black); // selected: no case for it, default tint
-        Send(ExecuteEvents.pointerClickHandler, Color.black);
+        Send(ExecuteEvents.pointerUpHandler, Color.yellow);
+        Send(ExecuteEvents.pointerClickHandler, Color.yellow);
         Assert.Equal(1, clicks);
-        Send(ExecuteEvents.pointerExitHandler, Color.black);
+        Send(ExecuteEvents.pointerExitHandler, Color.yellow); // still selected: shown highlighted
         es.SetSelectedGameObject(null);
         Assert.Equal(Color.white, label.color);
         btn.interactable = false;

@@ -246,6 +246,9 @@ public class WorldTests : TestBase
         Set(spawn, "m_environmentManager", envs);
         Set(spawn, "m_tutorialManager", tutorial);
         Set(spawn, "m_snuffyTarget", target);
+        var exceptions = new List<string>();
+        Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+        Application.logMessageReceived += onLog;
         Tick();
         envs.SetCurrentEnvironment(Add<Environment>("MiffyLivingRoom"));
         Player.Run(0.6f);
@@ -268,6 +271,8 @@ public class WorldTests : TestBase
         Tick();
         Assert.True(dog == null);
         Assert.Null(spawn.GetComponentInChildren<SnuffyTutorialBehaviour>());
+        Application.logMessageReceived -= onLog;
+        Assert.Empty(exceptions);
     }
 
     static (WorldInteractionManager, CharacterBehaviour, Animator, EnvironmentManager, Environment, ToyChest) MainScene()

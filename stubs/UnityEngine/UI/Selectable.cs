@@ -10,12 +10,12 @@ namespace UnityEngine.UI
     [Serializable]
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
+        public Color normalColor, highlightedColor, pressedColor, disabledColor;
         public float colorMultiplier, fadeDuration;
         public static ColorBlock defaultColorBlock => new ColorBlock
         {
             normalColor = new Color(1, 1, 1), highlightedColor = new Color(0.96f, 0.96f, 0.96f), pressedColor = new Color(0.78f, 0.78f, 0.78f),
-            selectedColor = new Color(0.96f, 0.96f, 0.96f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1f, fadeDuration = 0.1f
+            disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1f, fadeDuration = 0.1f
         };
     }
 
@@ -23,7 +23,7 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
         public enum Transition { ColorTint = 1 }
-        protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
+        protected enum SelectionState { Normal, Highlighted, Pressed, Disabled }
 
         [SerializeField] Transition m_Transition = Transition.ColorTint;
         [SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
@@ -50,8 +50,8 @@ namespace UnityEngine.UI
         public virtual bool IsInteractable() => m_Interactable;
 
         protected SelectionState currentSelectionState =>
-            !IsInteractable() ? SelectionState.Disabled : isPointerDown ? SelectionState.Pressed : hasSelection ? SelectionState.Selected
-            : isPointerInside ? SelectionState.Highlighted : SelectionState.Normal;
+            !IsInteractable() ? SelectionState.Disabled : isPointerDown ? SelectionState.Pressed
+            : hasSelection || isPointerInside ? SelectionState.Highlighted : SelectionState.Normal;
 
         protected override void Awake()
         {
@@ -83,7 +83,6 @@ namespace UnityEngine.UI
             {
                 SelectionState.Highlighted => m_Colors.highlightedColor,
                 SelectionState.Pressed => m_Colors.pressedColor,
-                SelectionState.Selected => m_Colors.selectedColor,
                 SelectionState.Disabled => m_Colors.disabledColor,
                 _ => m_Colors.normalColor,
             };

@@ -1,4 +1,3 @@
-// Missing game class rebuilt from its callers: one server activity.
 using RENNOTIA;
 
 /// <summary>

@@ -1,8 +1,10 @@
-// Stand-in for the game's AudioManager: the background music and the characters' voices.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The background music and the characters' voices.
+/// </summary>
 public class AudioManager : MonoBehaviour
 {
     private AudioSource m_backgroundSource;

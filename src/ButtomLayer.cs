@@ -1,7 +1,9 @@
-// Missing game class rebuilt from its callers: the settings dialog's bottom button row.
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>
+/// The settings dialog's bottom button row.
+/// </summary>
 public class ButtomLayer : MonoBehaviour
 {
     public Button RedemptionButton;

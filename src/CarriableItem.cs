@@ -1,4 +1,6 @@
-// Missing game class rebuilt from its callers: an item that can be carried, made from a prefab.
+/// <summary>
+/// An item that can be carried, made from a prefab.
+/// </summary>
 [System.Serializable]
 public class CarriableItem
 {

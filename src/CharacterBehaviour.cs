@@ -1,6 +1,8 @@
-// Stand-in for the game's CharacterBehaviour: the player's character in the world.
 using UnityEngine;
 
+/// <summary>
+/// The player's character in the world.
+/// </summary>
 public class CharacterBehaviour : MonoBehaviour
 {
     [SerializeField]

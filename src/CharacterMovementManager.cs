@@ -1,6 +1,8 @@
-// Stand-in for the game's CharacterMovementManager: finds what stands between a walker and its waypoint.
 using UnityEngine;
 
+/// <summary>
+/// Finds what stands between a walker and its waypoint.
+/// </summary>
 public class CharacterMovementManager : MonoBehaviour
 {
     /// <summary>

@@ -1,4 +1,3 @@
-// Missing game class rebuilt from its callers: tracks whether an item is being dragged.
 using UnityEngine;
 
 /// <summary>

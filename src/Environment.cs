@@ -1,6 +1,8 @@
-// Stand-in for the game's Environment: one place of the world (a room, the garden) the camera can show.
 using UnityEngine;
 
+/// <summary>
+/// One place of the world (a room, the garden) the camera can show.
+/// </summary>
 public class Environment : MonoBehaviour
 {
 }

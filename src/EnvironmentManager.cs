@@ -1,4 +1,3 @@
-// Stand-in for the game's EnvironmentManager: which place of the world is shown, and the moves between them.
 using System;
 using UnityEngine;
 
@@ -12,6 +11,9 @@ public class EnvironmentTransitionEventArgs : EventArgs
     }
 }
 
+/// <summary>
+/// Which place of the world is shown, and the moves between them.
+/// </summary>
 public class EnvironmentManager : MonoBehaviour
 {
     public event Action<EnvironmentTransitionEventArgs> BeginTransition;

@@ -1,6 +1,6 @@
-// Stand-in for the game's extension methods used by the world and layout scripts.
 using UnityEngine;
 
+/// <summary>Extension methods the world scripts call on arrays.</summary>
 public static class ArrayExtensions
 {
     /// <summary>A random element, or the default value of an empty array.</summary>
@@ -12,6 +12,7 @@ public static class ArrayExtensions
     }
 }
 
+/// <summary>Extension methods the layout scripts call on rect transforms.</summary>
 public static class RectTransformExtensions
 {
     /// <summary>

@@ -1,4 +1,3 @@
-// Missing game class rebuilt from its callers: the font of each locale.
 using System;
 using UnityEngine;
 

@@ -1,6 +1,8 @@
-// Missing game class rebuilt from its callers: marks the expression classes that form the function library.
 using System;
 
+/// <summary>
+/// Marks the expression classes that form the function library.
+/// </summary>
 [AttributeUsage(AttributeTargets.Class, Inherited = false)]
 public class FunctionLibraryAttribute : Attribute
 {

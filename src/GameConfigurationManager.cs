@@ -1,7 +1,9 @@
-// Stand-in for the game's GameConfigurationManager: the game's configured assets (the audio clips).
 using System;
 using UnityEngine;
 
+/// <summary>
+/// The game's configured assets (the audio clips).
+/// </summary>
 public class GameConfigurationManager : Singleton<GameConfigurationManager>
 {
     /// <summary>Clips played in turn: each Next gives the following one, back to the first after the last.</summary>

@@ -1,6 +1,8 @@
-// Stand-in for the game's head look-at: turns a character's head toward a target until stopped.
 using UnityEngine;
 
+/// <summary>
+/// Turns a character's head toward a target until stopped.
+/// </summary>
 public class HeadLookAt : MonoBehaviour
 {
     private Transform m_target;

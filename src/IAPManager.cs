@@ -1,4 +1,3 @@
-// Missing game class rebuilt from its callers: the full-game unlock state.
 using System;
 using UnityEngine;
 

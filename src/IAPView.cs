@@ -1,4 +1,3 @@
-// Missing game class rebuilt from its callers: the shop view's dialogs and parental gate.
 using System;
 using RENNOTIA;
 using UnityEngine;

@@ -1,4 +1,3 @@
-// Missing game interface rebuilt from its callers: writes named properties of a ScriptExpression.
 using System;
 
 /// <summary>

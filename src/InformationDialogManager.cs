@@ -1,4 +1,3 @@
-// Missing game class rebuilt from its callers: the one-button information dialog.
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-// Missing game class rebuilt from its callers: the world's input receiver, switched off under dialogs.
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,6 @@
-// Missing game class rebuilt from its callers: holds the touch type passed to IInteractable.
+/// <summary>
+/// Holds the touch type passed to IInteractable.
+/// </summary>
 public static class InputManager
 {
     /// <summary>

@@ -1,6 +1,8 @@
-// Missing game class rebuilt from its callers: base of the items the player keeps.
 namespace Mod.Inventory
 {
+    /// <summary>
+    /// Base of the items the player keeps.
+    /// </summary>
     public abstract class InventoryItem
     {
         public ItemType Type;

@@ -1,6 +1,8 @@
-// Stand-in for the game's LayerMasksDefinitions: the scene's layer masks.
 using UnityEngine;
 
+/// <summary>
+/// The scene's layer masks.
+/// </summary>
 public class LayerMasksDefinitions : MonoBehaviour
 {
     public LayerMask floorLayerMask;

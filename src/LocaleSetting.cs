@@ -1,4 +1,3 @@
-// Missing game class rebuilt from its callers: one supported locale.
 using System;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-// Missing game class rebuilt from its callers: localised texts by key for the chosen locale.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;

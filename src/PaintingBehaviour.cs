@@ -1,7 +1,9 @@
-// Stand-in for the game's PaintingBehaviour: the easel's canvas and its choice of pictures.
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>
+/// The easel's canvas and its choice of pictures.
+/// </summary>
 public class PaintingBehaviour : MonoBehaviour
 {
     [SerializeField]

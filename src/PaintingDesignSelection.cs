@@ -1,6 +1,8 @@
-// Missing game class rebuilt from its callers: the painting scene's design choice item (prefab type only).
 using UnityEngine;
 
+/// <summary>
+/// The painting scene's design choice item (prefab type only).
+/// </summary>
 public class PaintingDesignSelection : MonoBehaviour
 {
 }

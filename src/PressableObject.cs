@@ -1,4 +1,3 @@
-// Stand-in for the game's PressableObject: a world object that reacts to a tap.
 using UnityEngine;
 
 /// <summary>

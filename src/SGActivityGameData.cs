@@ -1,4 +1,3 @@
-// Missing game class rebuilt from its callers: the list of server activities and their seen flags.
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using RENNOTIA;

@@ -1,5 +1,3 @@
-// Missing game class rebuilt from its callers: what the world shows of the current activities.
-
 /// <summary>
 /// Answers from SGActivityGameData's list: the painting-event picture is the first colouring
 /// (EActivity.Easy) activity, the scene poster the first activity of any kind.

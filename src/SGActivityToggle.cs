@@ -1,7 +1,9 @@
-// Missing game class rebuilt from its callers: one tab of the events panel.
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>
+/// One tab of the events panel.
+/// </summary>
 public class SGActivityToggle : MonoBehaviour
 {
     public Toggle SGToggle;

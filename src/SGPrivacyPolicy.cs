@@ -1,4 +1,3 @@
-// Missing game class rebuilt from its callers: where the local privacy policy and terms pages are.
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,8 @@
-// Stand-in for the game's STRemoteConfig: the remote-configuration object that lives across scenes.
 using UnityEngine;
 
+/// <summary>
+/// The remote-configuration object that lives across scenes.
+/// </summary>
 public class STRemoteConfig : MonoBehaviour
 {
     public static STRemoteConfig instance;

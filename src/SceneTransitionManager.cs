@@ -1,8 +1,10 @@
-// Stand-in for the game's SceneTransitionManager: carries a SceneTransitionContext over scene loads.
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
+/// <summary>
+/// Carries a SceneTransitionContext over scene loads.
+/// </summary>
 public class SceneTransitionManager : Singleton<SceneTransitionManager>
 {
     /// <summary>The main scene, where the world a context restores lives (SGUSDKCallback.MAIN_SCENE).</summary>

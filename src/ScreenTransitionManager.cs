@@ -1,6 +1,8 @@
-// Stand-in for the game's ScreenTransitionManager: the screen-fade object that lives across scenes.
 using UnityEngine;
 
+/// <summary>
+/// The screen-fade object that lives across scenes.
+/// </summary>
 public class ScreenTransitionManager : Singleton<ScreenTransitionManager>
 {
     private void Awake()

@@ -1,4 +1,3 @@
-// Missing game class rebuilt from its callers: the game-side singleton base.
 using UnityEngine;
 
 /// <summary>

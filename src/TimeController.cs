@@ -1,7 +1,9 @@
-// Stand-in for the game's TimeController: starts the in-game day; lives across scenes.
 using System.Collections;
 using UnityEngine;
 
+/// <summary>
+/// Starts the in-game day; lives across scenes.
+/// </summary>
 public class TimeController : Singleton<TimeController>
 {
     /// <summary>Seconds from StartDayDelayed to the start of the day.</summary>

@@ -1,6 +1,8 @@
-// Stand-in for the game's ToyChest: the living room's chest, opened and closed with a tap.
 using UnityEngine;
 
+/// <summary>
+/// The living room's chest, opened and closed with a tap.
+/// </summary>
 public class ToyChest : PressableObject
 {
     [SerializeField]

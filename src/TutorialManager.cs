@@ -1,6 +1,8 @@
-// Stand-in for the game's TutorialManager: which tutorial steps the player has seen, kept in PlayerPrefs.
 using UnityEngine;
 
+/// <summary>
+/// Which tutorial steps the player has seen, kept in PlayerPrefs.
+/// </summary>
 public class TutorialManager : MonoBehaviour
 {
     private const string DayTwoSnuffyKey = "Tutorial.DayTwoSnuffyIntroduced";

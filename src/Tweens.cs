@@ -1,8 +1,10 @@
-// Stand-in for the game's Tweens: moves transforms over time with easing.
 using System;
 using System.Collections;
 using UnityEngine;
 
+/// <summary>
+/// Moves transforms over time with easing.
+/// </summary>
 public static class Tweens
 {
     public enum EasingMode

@@ -1,4 +1,3 @@
-// Missing game class rebuilt from its callers: app-wide UI keys.
 using System;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-// Missing game class rebuilt from its callers: the stored values unlock rules read and set.
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,6 @@
-// Stand-in for the game's VoiceOverCharacterSource: who speaks a voice clip.
+/// <summary>
+/// Who speaks a voice clip.
+/// </summary>
 public enum VoiceOverCharacterSource
 {
     Snuffy

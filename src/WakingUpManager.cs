@@ -1,6 +1,8 @@
-// Stand-in for the game's WakingUpManager: whether the character sleeps, wakes or is up.
 using UnityEngine;
 
+/// <summary>
+/// Whether the character sleeps, wakes or is up.
+/// </summary>
 public class WakingUpManager : MonoBehaviour
 {
     public enum SleepingState

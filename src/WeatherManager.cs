@@ -1,7 +1,9 @@
-// Stand-in for the game's WeatherManager: holds the weather and announces its changes.
 using System;
 using UnityEngine;
 
+/// <summary>
+/// Holds the weather and announces its changes.
+/// </summary>
 public class WeatherManager : MonoBehaviour
 {
     public event Action<WeatherState> StateChanged;

@@ -1,7 +1,9 @@
-// Missing game class rebuilt from its callers: the parent center's date wheel.
 using System;
 using UnityEngine;
 
+/// <summary>
+/// The parent center's date wheel.
+/// </summary>
 public class WheelDatePicker : MonoBehaviour, IDatePicker
 {
     public DateTime date { get; set; }

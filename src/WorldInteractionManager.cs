@@ -1,6 +1,8 @@
-// Stand-in for the game's WorldInteractionManager: whether the world takes the player's taps.
 using UnityEngine;
 
+/// <summary>
+/// Whether the world takes the player's taps.
+/// </summary>
 public class WorldInteractionManager : MonoBehaviour
 {
     /// <summary>While set, tapped world objects (PressableObject) ignore the taps.</summary>

@@ -42,13 +42,12 @@ namespace RENNOTIA
             }
         }
 
+        /// <summary>
+        /// The game key SGUSDKCallback copied from the SGSDKConst asset.
+        /// </summary>
         public static string GameKey
         {
-            get
-            {
-                SGSDKConst sdkConst = Resources.Load<SGSDKConst>("SGSDKConst");
-                return sdkConst != null ? sdkConst.GameKey : string.Empty;
-            }
+            get { return global::SGSDKConst.GameKey ?? string.Empty; }
         }
     }
 }

@@ -65,19 +65,14 @@ namespace RENNOTIA
         }
 
         /// <summary>
-        /// The SDK server of SGSDKConst, ending with "/".
+        /// The SDK server SGUSDKCallback copied from the SGSDKConst asset, ending with "/".
         /// </summary>
         string sdkServer
         {
             get
             {
-                SGSDKConst sdkConst = Resources.Load<SGSDKConst>("SGSDKConst");
-                if (sdkConst == null)
-                {
-                    return string.Empty;
-                }
-                string server = !SGData.IsChinaVersion ? sdkConst.GameServer
-                    : SGData.IsRelease ? sdkConst.GameServer_China : sdkConst.GameServer_China_Debug;
+                string server = !SGData.IsChinaVersion ? global::SGSDKConst.GameServer
+                    : SGData.IsRelease ? global::SGSDKConst.GameServer_China : global::SGSDKConst.GameServer_China_Debug;
                 return (server ?? string.Empty).TrimEnd('/') + "/";
             }
         }

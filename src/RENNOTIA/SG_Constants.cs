@@ -100,7 +100,7 @@ namespace RENNOTIA
     {
         Default = 0,
         CloseRestUI = 1,
-        PlayRest,
+        PlayRest = 2,
     }
 
     /// <summary>

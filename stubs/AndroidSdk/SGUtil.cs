@@ -46,6 +46,7 @@ namespace com.sg.util
         private static JObject sData;
         private static string sOpenID, sSessionID;
         private static Order sLastOrder;
+        private static Dictionary<string, Order> sOrders = new Dictionary<string, Order>();
 
         private static JObject data
         {
@@ -226,16 +227,22 @@ namespace com.sg.util
                 return;
             }
             sLastOrder = new Order { OrderID = newId(), ProductID = productId, OpenID = sOpenID, State = "paid" };
+            sOrders[sLastOrder.OrderID] = sLastOrder;
             send(PAY_OK, "paid");
         }
 
         /// <summary>
-        /// Reports the latest order (the game polls one paid order at a time): accepted at the first query,
-        /// delivered (and counted for the account) at the next.
+        /// Reports the order with this id (the latest for an empty id, which the game's first poll sends): accepted at
+        /// the first query, delivered (and counted for the account) at the next; failed when there is no such order.
         /// </summary>
         public static void getOrderState(string orderId)
         {
-            Order order = sLastOrder;
+            Order order = string.IsNullOrEmpty(orderId) ? sLastOrder : sOrders.TryGetValue(orderId, out Order known) ? known : null;
+            if (order == null)
+            {
+                send("OnOrderState", new { Code = RESULT_ITEM, Data = new { OrderID = orderId, State = "failed", Message = "no such order" } });
+                return;
+            }
             if (order.State == "paid")
             {
                 order.State = "accepted";

@@ -52,6 +52,7 @@ namespace Game.Tests
             using (StartServer())
             {
                 Fresh(0);
+                Assert.NotNull(SGSingleton<SGUSDKCallback>.Get); // set up at the start: copies the SDK settings
                 SGUIBase<UIParentalLock>.Get.Unlock(EParentalLockKind.PlayRest, null);
                 PassGate();
                 Assert.True(UIUserCenter.Visible);

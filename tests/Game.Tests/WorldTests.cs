@@ -23,7 +23,7 @@ static class H
     public static void Set(object o, string field, object v) =>
         o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, v);
     public static void Near(Vector3 e, Vector3 a, float tol = 1e-3f) => Assert.True(Vector3.Distance(e, a) < tol, $"expected {e}, got {a}");
-    public static AudioClip Clip(int n) => Resources.Load<AudioClip>("Audio/Snuffy/Bark" + n);
+    public static AudioClip Clip(int n) => Resources.Load<AudioClip>("Audio/Barks/Bark" + n);
     public static void Tick() => Player.Tick(Dt);
 }
 
@@ -181,7 +181,7 @@ public class WorldTests : TestBase
     [Fact]
     public void SnailHidesByStateAndIgnoresSuspendedOrEarlyTaps()
     {
-        var (snail, anim, ev, popIn, popOut, wps) = Snail("MiffyLivingRoom", new Vector3(0, 0, 0.05f), new Vector3(0, 0, 0.1f));
+        var (snail, anim, ev, popIn, popOut, wps) = Snail("Kitchen", new Vector3(0, 0, 0.05f), new Vector3(0, 0, 0.1f));
         string Last() => anim.TriggerHistory.LastOrDefault();
         snail.Clicked();
         Player.Run(4.6f);
@@ -237,11 +237,11 @@ public class WorldTests : TestBase
         var envs = Add<EnvironmentManager>("Environments");
         var tutorial = Add<TutorialManager>("Tutorial");
         var world = Add<WorldInteractionManager>("World");
-        var miffy = Add<CharacterBehaviour>("Miffy");
+        var character = Add<CharacterBehaviour>("Character");
         var audio = Add<AudioManager>("Audio");
-        var target = new GameObject("SnuffyTarget").transform;
+        var target = new GameObject("DogTarget").transform;
         target.position = new Vector3(4, 0, 0);
-        var spawn = Add<SnuffyTutorialSpawn>("SnuffySpawn");
+        var spawn = Add<SnuffyTutorialSpawn>("DogSpawn");
         spawn.transform.position = new Vector3(0, 0, 1);
         Set(spawn, "m_environmentManager", envs);
         Set(spawn, "m_tutorialManager", tutorial);
@@ -250,7 +250,7 @@ public class WorldTests : TestBase
         Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
         Application.logMessageReceived += onLog;
         Tick();
-        envs.SetCurrentEnvironment(Add<Environment>("MiffyLivingRoom"));
+        envs.SetCurrentEnvironment(Add<Environment>("Kitchen"));
         Player.Run(0.6f);
         Assert.Null(spawn.GetComponentInChildren<SnuffyTutorialBehaviour>());
         var exterior = Add<Environment>("MiffyHouseExterior");
@@ -262,10 +262,10 @@ public class WorldTests : TestBase
         Assert.False(world.SuspendInput);
         Player.Run(0.6f);
         Assert.True(world.SuspendInput);
-        Assert.True(miffy.InteractionsBlocked);
+        Assert.True(character.InteractionsBlocked);
         Assert.True(RunUntil(() => !world.SuspendInput));
         Near(target.position, dog.transform.position, 0.01f);
-        Assert.False(miffy.InteractionsBlocked);
+        Assert.False(character.InteractionsBlocked);
         Assert.Contains(audio.GetComponents<AudioSource>(), s => s.clip != null && s.clip.name.StartsWith("Bark"));
         envs.SetCurrentEnvironment(exterior);
         Tick();
@@ -281,12 +281,12 @@ public class WorldTests : TestBase
         var room = Add<Environment>("MiffyLivingRoom", Go("FirstFloor", envs.transform));
         var world = Add<WorldInteractionManager>("World");
         world.SuspendInput = true;
-        var miffy = Add<CharacterBehaviour>("Miffy");
-        var anim = miffy.gameObject.AddComponent<Animator>();
-        Set(miffy, "m_animator", anim);
-        miffy.BlockInteractions(true);
+        var character = Add<CharacterBehaviour>("Character");
+        var anim = character.gameObject.AddComponent<Animator>();
+        Set(character, "m_animator", anim);
+        character.BlockInteractions(true);
         Add<AudioManager>("Audio");
-        return (world, miffy, anim, envs, room, Add<ToyChest>("ToyChest"));
+        return (world, character, anim, envs, room, Add<ToyChest>("ToyChest"));
     }
 
     static AudioClip Music() => AudioManager.GetInstance().GetComponent<AudioSource>().clip;
@@ -301,10 +301,10 @@ public class WorldTests : TestBase
         Tick();
         SceneManager.LoadScene("MiffysDay");
         Tick();
-        var (world, miffy, anim, envs, room, chest) = MainScene();
+        var (world, character, anim, envs, room, chest) = MainScene();
         Tick();
         Assert.False(world.SuspendInput);
-        Assert.False(miffy.InteractionsBlocked);
+        Assert.False(character.InteractionsBlocked);
         Assert.Equal(room, envs.CurrentEnvirontment);
         Assert.Equal("Idle", anim.TriggerHistory.Last());
         Assert.True(chest.IsOpen);

@@ -31,19 +31,6 @@ namespace Game.Tests
             SGTimeData.RestTime = new TRestTime(true);
         }
 
-        // Taps the three digits the gate asks for ("a, b and c"), waiting out each check.
-        static void PassGate()
-        {
-            var c = SGUIBase<UIParentalLock>.Get.GetComponent<UIParentalLockComponent>();
-            string[] q = c.TextQuestion.text.Split(", ");
-            int Digit(Func<string, bool> f) => Enumerable.Range(0, 10).First(d => f(SGTextConst.S(2120 + d)));
-            foreach (int d in new[] { Digit(s => q[0] == s), Digit(s => q[1].StartsWith(s + " ")), Digit(s => q[1].EndsWith(" " + s)) })
-            {
-                c.ButtonNumbers[d].onClick.Invoke();
-                Player.Run(0.3f);
-            }
-        }
-
         static void ConfirmMessage() => SGUIBase<SGMessageBox>.Get.GetComponent<SGMessageBoxComponent>().ButtonOk.onClick.Invoke();
 
         [Fact] // job 8

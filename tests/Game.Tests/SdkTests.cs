@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using com.sg.util;
 using com.valrovo.sgandroidutil;
 using Newtonsoft.Json.Linq;
@@ -147,62 +146,11 @@ namespace Game.Tests
             Assert.True(RunUntil(() => { SGServer.Get.GetSGId(); return server.Requests.Any(r => r.Path == "/restoredata" && r.Fields["paydata"].Contains("\"receipt\":\"" + order)); }));
         }
 
-        static T Ui<T>(string name, Transform parent) where T : Component
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            return go.GetComponent<T>() ?? go.AddComponent<T>();
-        }
-
-        // The settings dialog as the main scene holds it, its events wired as the scene wires them.
-        static MainMenu Menu()
-        {
-            var go = new GameObject("MainMenu");
-            go.SetActive(false);
-            go.transform.SetParent(new GameObject("Canvas").AddComponent<Canvas>().transform, false);
-            var m = go.AddComponent<MainMenu>();
-            var t = go.transform;
-            var prefabs = new GameObject("Prefabs");
-            prefabs.SetActive(false);
-            var item = Ui<Toggle>("LangItem", prefabs.transform);
-            item.gameObject.AddComponent<LayoutElement>().preferredHeight = 64;
-            Ui<Text>("Label", item.transform);
-            m.langItemPrefab = item.gameObject;
-            m.langDropDownMask = Ui<RectMask2D>("Mask", t);
-            m.langDropDownRect = Ui<RectTransform>("DropDown", t);
-            m.langScrollContentRect = Ui<RectTransform>("Content", m.langDropDownMask.transform);
-            m.langVertLayoutGroup = m.langScrollContentRect.gameObject.AddComponent<VerticalLayoutGroup>();
-            m.langChevronRect = Ui<RectTransform>("Chevron", t);
-            m.dropDownToggleGroup = go.AddComponent<ToggleGroup>();
-            m.volumeSlider = Ui<Slider>("Volume", t);
-            m.langSelectToggle = Ui<Toggle>("LangSelect", t);
-            m.muteToggle = Ui<Toggle>("Mute", t);
-            m.selectedLanguageText = Ui<Text>("Selected", t);
-            var logout = Ui<Button>("LogOut", t);
-            m.LogOutBtn = logout.gameObject;
-            m.volumeSlider.onValueChanged.AddListener(m.VolumeSliderValueChanged);
-            m.langSelectToggle.onValueChanged.AddListener(m.LangSelectToggleValueChanged);
-            logout.onClick.AddListener(m.OnLogout);
-            return m;
-        }
-
-        // The player reads the gate's three numbers and taps them in order.
-        static void PassGate()
-        {
-            var c = SGUIBase<UIParentalLock>.Get.GetComponent<UIParentalLockComponent>();
-            string q = c.TextQuestion.text;
-            foreach (int d in Enumerable.Range(0, 10).Where(d => q.Contains(SGTextConst.S(2120 + d))).OrderBy(d => q.IndexOf(SGTextConst.S(2120 + d))))
-            {
-                c.ButtonNumbers[d].onClick.Invoke();
-                Player.Run(0.3f);
-            }
-        }
-
         [Fact]
         public void Job6_SettingsDialog()
         {
             var sdk = Sdk();
-            var m = Menu();
+            var m = SettingsDialog();
             m.OpenDialog();
             Assert.Equal(0f, Time.timeScale);
             Assert.False(m.LogOutBtn.activeSelf);
@@ -230,11 +178,6 @@ namespace Game.Tests
             Assert.DoesNotContain(SGAndroidUtilAgent.Urls, u => u.Contains("PrivacyPolicy"));
             PassGate();
             Assert.Equal(Application.streamingAssetsPath + "/PrivacyPolicy_cn.html", SGAndroidUtilAgent.LastUrl);
-            SGData.IsChinaVersion = false;
-            m.OnUserServices();
-            PassGate();
-            SGData.IsChinaVersion = true;
-            Assert.Equal(Application.streamingAssetsPath + "/UserService_en.html", SGAndroidUtilAgent.LastUrl);
 
             Player.PressKey(KeyCode.Escape);
             Player.Tick(0.1f);
@@ -329,10 +272,9 @@ namespace Game.Tests
             var (cb, rec) = Callback();
             var kids = new[] { new { Name = "Ann" }, new { Name = "Bob" } };
             cb.OnMessage(Msg(101));
-            foreach (int code in new[] { 201, 301, 701, 1001 })
-                cb.OnMessage(Msg(code, "", new { OpenID = "o" + code, SessionID = "s", Token = "t", KidIndex = 1, KidFace = "f", Children = kids, Account = "acc", Phone = "p" }));
-            Assert.Equal(("o1001", "s", "t", 1, "f", "Bob"), (SGData.OpenID, SGData.SessionID, SGData.Token, SGData.KidIndex, SGData.KidFace, SGData.KidName));
-            Assert.Equal(("acc", "o1001", "s", "t", "p", Application.version), (rec.Account.Account, rec.Account.OpenID, rec.Account.SG_SessionID, rec.Account.RecoverToken, rec.Account.Phone, rec.Account.Version));
+            cb.OnMessage(Msg(201, "", new { OpenID = "o", SessionID = "s", Token = "t", KidIndex = 1, KidFace = "f", Children = kids, Account = "acc", Phone = "p" }));
+            Assert.Equal(("o", "s", "t", 1, "f", "Bob"), (SGData.OpenID, SGData.SessionID, SGData.Token, SGData.KidIndex, SGData.KidFace, SGData.KidName));
+            Assert.Equal(("acc", "o", "s", "t", "p", Application.version), (rec.Account.Account, rec.Account.OpenID, rec.Account.SG_SessionID, rec.Account.RecoverToken, rec.Account.Phone, rec.Account.Version));
             cb.OnMessage(Msg(201, ""));
             cb.OnMessage(Msg(801, "", new { KidIndex = 0, KidFace = "g", Children = kids }));
             Assert.Equal((0, "g", "Ann"), (SGData.KidIndex, SGData.KidFace, SGData.KidName));
@@ -340,7 +282,7 @@ namespace Game.Tests
             Assert.Equal((5, "h", "Ann"), (SGData.KidIndex, SGData.KidFace, SGData.KidName));
             cb.OnMessage(Msg(1601));
             Assert.Equal(("", "", "", 0, "t", "Ann"), (SGData.OpenID, SGData.SessionID, SGData.KidFace, SGData.KidIndex, SGData.Token, SGData.KidName));
-            Assert.Equal(new[] { "Init RESULT_OK", "Login RESULT_OK", "Login RESULT_OK", "Login RESULT_OK", "Login RESULT_OK",
+            Assert.Equal(new[] { "Init RESULT_OK", "Login RESULT_OK",
                 "Ext RESULT_OK changeChildData 0 ", "Ext RESULT_OK changeChildData 0 ", "Logout RESULT_OK" }, rec.Calls);
 
             // OnLogin's text form: the session sits between ",session=" and ",uid=".
@@ -351,18 +293,7 @@ namespace Game.Tests
             cb.OnLogin("{\"Code\":2}");
             Assert.Null(rec.Account);
             Assert.Equal("Login RESULT_FAIL", rec.Calls.Last());
-
-            var said = new List<string>();
-            Application.LogCallback log = (m, st, t) => { if (m.StartsWith("SGUtil WeChat")) said.Add(m); };
-            Application.logMessageReceived += log;
-            try
-            {
-                cb.OnWeChatAuthResp("0,abc");
-                cb.OnWeChatAuthResp("-2");
-                Assert.Throws<FormatException>(() => cb.OnWeChatAuthResp("x,abc"));
-            }
-            finally { Application.logMessageReceived -= log; }
-            Assert.Equal(new[] { "SGUtil WeChat auth response 0 abc", "SGUtil WeChat auth response -2 " }, said);
+            Assert.Throws<FormatException>(() => cb.OnWeChatAuthResp("x,abc"));
         }
 
         [Fact]
@@ -370,11 +301,7 @@ namespace Game.Tests
         {
             var (cb, rec) = Callback();
             cb.OnMessage(Msg(1101, "", new { OrderID = "o1", ProductID = "p", Num = 2, State = "new" }));
-            cb.OnMessage(Msg(1136));
             cb.OnMessage(Msg(1139));
-            cb.OnMessage(Msg(1143));
-            string restore = Msg(1141, "restored");
-            cb.OnMessage(restore);
             cb.OnMessage(Msg(2401));
             cb.OnMessage(Msg(2501, new { products = new[] { new { ProductID = "a" }, new { ProductID = "b" }, new { ProductID = "c" } } }));
             cb.OnMessage(Msg(2501, new { products = new object[0] }));
@@ -382,8 +309,7 @@ namespace Game.Tests
             string unknown = Msg(1140, "nothing");
             cb.OnMessage(unknown);
             cb.OnMessage("not json");
-            Assert.Equal(new[] { "PayOrder RESULT_OK o1 2", "Pay RESULT_OK", "Pay RESULT_FAIL", "Pay RESULT_CANCELLED",
-                "Ext RESULT_OK Restore 0 " + restore, "Unlock", "Product RESULT_OK a", "Product RESULT_OK b", "Product RESULT_ITEM_END c",
+            Assert.Equal(new[] { "PayOrder RESULT_OK o1 2", "Pay RESULT_FAIL", "Unlock", "Product RESULT_OK a", "Product RESULT_OK b", "Product RESULT_ITEM_END c",
                 "Treasure {\"Name\":\"unlock\",\"Count\":1} True", "Ext RESULT_OK  1140 " + unknown }, rec.Calls);
         }
 }

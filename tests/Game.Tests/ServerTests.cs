@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using com.valrovo.sgandroidutil;
 using GameServer;
 using Newtonsoft.Json.Linq;
@@ -25,15 +24,6 @@ namespace Game.Tests
         }
 
         static string Sgid => PlayerPrefs.GetString(SgidKey, string.Empty);
-        static void Set(object o, string field, object v) => Field(o, field).SetValue(o, v);
-        static T Get<T>(object o, string field) => (T)Field(o, field).GetValue(o);
-        static FieldInfo Field(object o, string f) => o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        static T Make<T>(string name, Transform parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent, false);
-            return go.GetComponent<T>() ?? go.AddComponent<T>();
-        }
         /// <summary>Adds T to a new inactive object, lets wire set its serialized fields, then activates it (Awake).</summary>
         static T Scene<T>(string name, Action<T> wire) where T : Component
         {
@@ -314,38 +304,9 @@ namespace Game.Tests
         {
             var s = Boot();
             Assert.True(RunUntil(() => s.IsRedemptionCodeOpen));
-            RedemptionHandler rh = null;
-            var bottom = Make<ButtomLayer>("ButtomLayer");
-            var menu = Scene<MainMenu>("MainMenu", m =>
-            {
-                var item = Make<Toggle>("LangItem");
-                item.gameObject.AddComponent<LayoutElement>();
-                Make<Text>("Label", item.transform);
-                m.langItemPrefab = item.gameObject;
-                m.langScrollContentRect = Make<RectTransform>("Content");
-                m.langDropDownRect = Make<RectTransform>("DropDown");
-                m.langChevronRect = Make<RectTransform>("Chevron");
-                m.langDropDownMask = Make<RectMask2D>("Mask");
-                m.dropDownToggleGroup = Make<ToggleGroup>("Group");
-                m.selectedLanguageText = Make<Text>("Selected");
-                m.langSelectToggle = Make<Toggle>("LangSelect");
-                m.muteToggle = Make<Toggle>("Mute");
-                m.volumeSlider = Make<Slider>("Volume");
-                bottom.RedemptionButton = Make<Button>("Redeem", bottom.transform);
-                bottom.LogOutButton = Make<Button>("LogOut", bottom.transform);
-                bottom.RedemptionButton.gameObject.SetActive(false);
-                m.ButtomLayer = bottom;
-                m.LogOutBtn = bottom.LogOutButton.gameObject;
-                m.ContactLayer = new GameObject("Contact");
-                m.MainMenuPanel = new GameObject("Panel");
-                m.RedemptionHandler = rh = Scene<RedemptionHandler>("Redemption", r =>
-                {
-                    r.Field = Make<InputField>("Field", r.transform);
-                    r.ConfirmBtn = Make<Button>("Confirm", r.transform);
-                });
-                rh.gameObject.SetActive(false);
-                bottom.RedemptionButton.onClick.AddListener(m.OnRedemptionCode);
-            });
+            var menu = SettingsDialog();
+            var (bottom, rh) = (menu.ButtomLayer, menu.RedemptionHandler);
+            menu.gameObject.SetActive(true);
             Assert.True(bottom.RedemptionButton.gameObject.activeSelf);
             bottom.RedemptionButton.onClick.Invoke();
             Assert.True(rh.gameObject.activeSelf && !menu.MainMenuPanel.activeSelf);

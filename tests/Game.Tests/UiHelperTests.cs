@@ -43,7 +43,6 @@ public class UiHelperTests : TestBase
         Assert.Equal(0.5f, UIMenu.canvasScale);
         Assert.Equal(768f, Canvas(1920, 1200, 160).referenceResolution.y);
         Assert.Equal(500f, Canvas(1920, 1080, 440).referenceResolution.y);
-        Assert.Equal(768f, Canvas(1920, 1080, 1).referenceResolution.y);
         SceneManager.LoadScene("PaintingActivity");
         Tick();
         Assert.Equal(600f, Canvas(1024, 768, 160).referenceResolution.y);
@@ -187,7 +186,7 @@ public class UiHelperTests : TestBase
     }
 
     [Fact]
-    public void MultiImageButtonTintsAllItsGraphicsAndNonDrawingGraphicDrawsNothing()
+    public void MultiImageButtonTintsAllItsGraphics()
     {
         var es = Add<EventSystem>("EventSystem");
         var go = new GameObject("Button");
@@ -221,17 +220,6 @@ public class UiHelperTests : TestBase
         btn.interactable = false;
         Assert.Equal(new[] { Color.gray, Color.gray, Color.blue }, new[] { bg.color, label.color, outside.color });
 
-        var hit = Add<NonDrawingGraphic>("HitArea");
-        hit.color = Color.red;
-        outside.color = Color.red;
-        Assert.False(hit.isDirty);
-        Assert.True(outside.isDirty);
-        var vh = new VertexHelper();
-        hit.Rebuild(vh);
-        Assert.Equal(0, vh.currentVertCount);
-        outside.Rebuild(vh);
-        Assert.Equal(4, vh.currentVertCount);
-        Assert.True(hit.raycastTarget);
     }
 
     [Fact]

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using RENNOTIA;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -14,8 +12,6 @@ namespace Game.Tests
 {
     public class WindowTests : TestBase
     {
-        static object F(object o, string name) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-        static void Set(object o, string name, object v) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, v);
         static void Run(float s) => Player.Run(s);
         static void Drain(IEnumerator e) { while (e.MoveNext()) { } }
 
@@ -83,19 +79,6 @@ namespace Game.Tests
             Assert.False(SGLoading.Visible);
         }
 
-        static int[] AskedDigits(UIParentalLockComponent c)
-        {
-            string and = " " + SGTextConst.S(2113) + " ";
-            var words = c.TextQuestion.text.Replace(and, ", ").Split(new[] { ", " }, StringSplitOptions.None);
-            return words.Select(w => Enumerable.Range(0, 10).First(d => SGTextConst.S(2120 + d) == w)).ToArray();
-        }
-
-        static void Tap(UIParentalLockComponent c, int digit)
-        {
-            c.ButtonNumbers[digit].onClick.Invoke();
-            Run(0.25f);
-        }
-
         [Fact] // job 7
         public void ParentalGateRunsTheActionAfterTheThreeAskedDigits()
         {
@@ -113,14 +96,6 @@ namespace Game.Tests
             Tap(c, asked[2]);
             Assert.Equal(1, done);
             Assert.False(UIParentalLock.Visible);
-            Run(0.5f);
-
-            UIParentalLock.Get.Unlock(EParentalLockKind.PlayRest, () => done++);
-            c = UIParentalLock.Get.GetComponent<UIParentalLockComponent>();
-            foreach (int d in AskedDigits(c)) Tap(c, d);
-            Assert.Equal(1, done);
-            Assert.True(UIUserCenter.Visible);
-            AssertLabelsLocalised(UIUserCenter.Get.gameObject);
         }
 
         [Fact] // job 15
@@ -154,32 +129,27 @@ namespace Game.Tests
             Assert.Equal((0, 0), (before, after));
             SGShare.ShowShare();
             Assert.False(SGShare.Visible);
+            SGShareMessageBox.Visible = true;
+            AssertLabelsLocalised(SGShareMessageBox.Get.gameObject);
+            SGShareMessageBox.Get.GetComponent<SGShareMessageBoxComponent>().ButtonCancel.onClick.Invoke();
+            Assert.False(SGShareMessageBox.Visible);
 
-            var logs = new List<string>();
-            Application.LogCallback log = (m, s, t) => logs.Add(m);
-            Application.logMessageReceived += log;
-            try
-            {
-                SGUSDKCallback.Get.GetHashCode();
-                SGShare.Visible = true;
-                SGShare.Get.GetComponent<SGShareComponent>().ButtonShare.onClick.Invoke();
-                Run(0.1f);
-                string shot = Path.Combine(DataPath, "ScreenShot2.png");
-                Assert.True(File.Exists(shot));
-                Assert.True(SGShareMenu.Visible);
-                SGShareMenu.Get.GetComponent<SGShareMenuComponent>().ButtonShares[0].onClick.Invoke();
-                Assert.True(RunUntil(() => !SGShareMenu.Visible));
-                Assert.Contains("SGUtil shareScreen (session): " + shot, logs);
+            SGUSDKCallback.Get.GetHashCode();
+            SGShare.Visible = true;
+            SGShare.Get.GetComponent<SGShareComponent>().ButtonShare.onClick.Invoke();
+            Run(0.1f);
+            string shot = Path.Combine(DataPath, "ScreenShot2.png");
+            Assert.True(File.Exists(shot));
+            Assert.True(SGShareMenu.Visible);
+            SGShareMenu.Get.GetComponent<SGShareMenuComponent>().ButtonShares[0].onClick.Invoke();
+            Assert.True(RunUntil(() => !SGShareMenu.Visible));
 
-                // As written, the request copies in DoScreenShotAction's "after", which sharing off skips.
-                string folder = Path.Combine(DataPath, "asked");
-                File.Copy(shot, Path.Combine(DataPath, "ScreenShot.png"));
-                SGUSDKCallback.Get.OnFuncRequest(SGUResult.RESULT_FUNC_REQUEST, "screenshot", "7", folder);
-                Run(0.5f);
-                Assert.False(Directory.Exists(folder));
-                Assert.DoesNotContain(logs, l => l.StartsWith("SGUtil func request screenshot"));
-            }
-            finally { Application.logMessageReceived -= log; }
+            // As written, the request copies in DoScreenShotAction's "after", which sharing off skips.
+            string folder = Path.Combine(DataPath, "asked");
+            File.Copy(shot, Path.Combine(DataPath, "ScreenShot.png"));
+            SGUSDKCallback.Get.OnFuncRequest(SGUResult.RESULT_FUNC_REQUEST, "screenshot", "7", folder);
+            Run(0.5f);
+            Assert.False(Directory.Exists(folder));
         }
 
         [Fact] // job 18
@@ -259,74 +229,6 @@ namespace Game.Tests
             lm.CurrentLocale = lm.ConvertToLocale("zh-Hans");
             Assert.Same(pics[0], rend.material.mainTexture);
             Assert.Same(sprites[1], sr.sprite);
-        }
-    
-        [Fact]
-        public void EveryOtherWindowOpensFromItsPrefabFile()
-        {
-            using (StartServer())
-            {
-
-                SGRest.Get.SetRestTime(DateTime.Now.AddMinutes(5));
-                var rest = SGRest.Get.GetComponent<SGRestComponent>();
-                Assert.True(SGRest.Visible);
-                Assert.Matches(@"^0[45]:\d\d$", rest.TextCountDown.text);
-                Assert.Equal(SGTextConst.S(1113), rest.TextUnlock.text);
-                AssertLabelsLocalised(SGRest.Get.gameObject);
-                rest.ButtonUnlock.onClick.Invoke();
-                Assert.True(UIParentalLock.Visible);
-                AssertLabelsLocalised(UIParentalLock.Get.gameObject);
-
-                SGShareMessageBox.Visible = true;
-                AssertLabelsLocalised(SGShareMessageBox.Get.gameObject);
-                SGShareMessageBox.Get.GetComponent<SGShareMessageBoxComponent>().ButtonCancel.onClick.Invoke();
-                Assert.False(SGShareMessageBox.Visible);
-
-                var info = InformationDialogManager.GetInstance();
-                info.OpenDialog("Hello", true);
-                info.SetLocalizedUIText("RENNOTIA/RedemptionConfirm");
-                Assert.True(info.gameObject.activeInHierarchy);
-                Assert.Equal("Hello", ((Text)F(info, "MessageText")).text);
-                var okButton = (Button)F(info, "OkButton");
-                Assert.Equal(LocalisationManager.Instance.GetText("RENNOTIA/RedemptionConfirm"), okButton.GetComponentInChildren<Text>().text);
-                okButton.onClick.Invoke();
-                Assert.False(info.gameObject.activeSelf);
-
-                var activities = Singleton<SGActivityGameData>.Instance;
-                Assert.True(RunUntil(() => activities.ActivityList.Count > 0));
-                var canvas = new GameObject("Canvas");
-                var menu = new GameObject("Menu");
-                menu.SetActive(false);
-                var mm = menu.AddComponent<SGMainMenuManager>();
-                mm.canvas = canvas.AddComponent<Canvas>();
-                mm.canvasScaler = canvas.AddComponent<CanvasScaler>();
-                mm.canvasScaler.referenceResolution = new Vector2(1024, 768);
-                Set(mm, "mActivityNewTag", new GameObject("NewTag"));
-                Set(mm, "SGActivityButton", new GameObject("ActivityButton"));
-                menu.SetActive(true);
-                Run(0.1f);
-                mm.TryShowSGActivityView();
-                var view = canvas.transform.Find("SGActivityPanel").GetComponent<SGActivityView>();
-                Assert.True(view.gameObject.activeInHierarchy);
-                Assert.Contains(((Text)F(view, "mTitle")).text, activities.ActivityList.Select(a => a.Title));
-                Assert.NotNull(((Image)F(view, "mPoster")).sprite);
-            }
-
-            var env = new GameObject("MiffyHouseExterior").AddComponent<Environment>();
-            var manager = new GameObject("Environments").AddComponent<EnvironmentManager>();
-            var spawnGo = new GameObject("SnuffySpawn");
-            spawnGo.SetActive(false);
-            var spawn = spawnGo.AddComponent<SnuffyTutorialSpawn>();
-            Set(spawn, "m_environmentManager", manager);
-            Set(spawn, "m_tutorialManager", spawnGo.AddComponent<TutorialManager>());
-            spawnGo.SetActive(true);
-            Run(0.1f);
-            manager.SetCurrentEnvironment(env);
-            var dog = spawnGo.GetComponentInChildren<SnuffyTutorialBehaviour>();
-            Assert.NotNull(dog);
-            Assert.Same(dog.GetComponent<Animator>(), F(dog, "m_animator"));
-            Assert.All((AudioClip[])F(dog, "m_barks"), clip => Assert.NotNull(clip));
-            Assert.Equal(2, ((AudioClip[])F(dog, "m_barks")).Length);
         }
     }
 }

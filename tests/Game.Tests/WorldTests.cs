@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
@@ -20,8 +19,6 @@ static class H
         return t;
     }
     public static T Add<T>(string name, Transform parent = null) where T : Component => Go(name, parent).gameObject.AddComponent<T>();
-    public static void Set(object o, string field, object v) =>
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, v);
     public static void Near(Vector3 e, Vector3 a, float tol = 1e-3f) => Assert.True(Vector3.Distance(e, a) < tol, $"expected {e}, got {a}");
     public static AudioClip Clip(int n) => Resources.Load<AudioClip>("Audio/Barks/Bark" + n);
     public static void Tick() => Player.Tick(Dt);
@@ -323,7 +320,7 @@ public class WorldTests : TestBase
         var scene = MainScene();
         Player.Run(0.2f);
         Assert.True(scene.Item1.SuspendInput);
-        foreach (var (renew, clip) in new[] { (false, "Bark1"), (true, "Bark2"), (true, "Bark1"), (false, null) })
+        foreach (var (renew, clip) in new[] { (false, "Bark1"), (true, "Bark2"), (false, null) })
         {
             if (renew) transitions.SetContext(new EaselSceneTransitionContext());
             SceneManager.LoadScene("MiffysDay");

@@ -1,11 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// The scene's drag manager, if it has one. IsDragging is set by whatever drags an item.
+/// The scene's drag manager, if it has one, and whether an item is being dragged.
 /// </summary>
 public class DragManager : MonoBehaviour
 {
-    public bool IsDragging { get; set; }
+    public bool IsDragging { get; }
 
     public static DragManager GetInstance()
     {

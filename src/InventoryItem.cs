@@ -5,13 +5,8 @@ namespace Mod.Inventory
     /// </summary>
     public abstract class InventoryItem
     {
-        public ItemType Type;
-        public bool IsConsumable;
-
         protected InventoryItem(ItemType type, bool isConsumable)
         {
-            Type = type;
-            IsConsumable = isConsumable;
         }
     }
 }

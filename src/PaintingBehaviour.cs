@@ -15,15 +15,12 @@ public class PaintingBehaviour : MonoBehaviour
     [SerializeField]
     private Text m_content;
 
-    private Texture2D[] m_textures;
-
     /// <summary>
-    /// Keeps the pictures to paint, puts the first one on the canvas and shows the title and
-    /// content texts.
+    /// Puts the first of the pictures to paint on the canvas and shows the title and content
+    /// texts.
     /// </summary>
     public void SetTextures(Texture2D[] textures, string title, string content)
     {
-        m_textures = textures;
         if (m_canvas != null && textures.Length > 0)
             m_canvas.material.mainTexture = textures[0];
         if (m_title != null)

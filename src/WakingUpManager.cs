@@ -1,15 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Whether the character sleeps, wakes or is up.
+/// Whether the character sleeps or is up.
 /// </summary>
 public class WakingUpManager : MonoBehaviour
 {
     public enum SleepingState
     {
         Awake,
-        Sleeping,
-        WakingUp
+        Sleeping
     }
 
     [SerializeField]

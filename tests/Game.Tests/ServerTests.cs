@@ -199,7 +199,6 @@ namespace Game.Tests
             Assert.Equal("Wall_Picture_en01", wall.sprite.name);
             Assert.Equal("Colouring at the Seaside", Get<Text>(painting, "m_title").text);
             Assert.Equal("Colour in the little boat at the seaside.", Get<Text>(painting, "m_content").text);
-            Assert.Equal(5, Get<Texture2D[]>(painting, "m_textures").Length);
             Assert.Equal("canvas_img_event_768x1024", mesh.material.mainTexture.name);
         }
 

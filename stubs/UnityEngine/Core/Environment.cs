@@ -42,7 +42,7 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
     public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
-    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41 }
+    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, ChineseSimplified = 40, ChineseTraditional = 41 }
 
     // ProjectSettings/ProjectSettings.json: {"bundleVersion": "...", "scenes": ["Splash", ...]}.
     internal static class ProjectSettings

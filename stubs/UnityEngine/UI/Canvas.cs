@@ -3,16 +3,12 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, WorldSpace = 2 }
-
-    /// <summary>A canvas; a root screen-space canvas is as big as the screen divided by its scale factor.</summary>
+    /// <summary>A screen-space canvas; a root canvas is as big as the screen divided by its scale factor.</summary>
     public class Canvas : Behaviour
     {
-        [SerializeField] RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
         [SerializeField] Camera m_Camera;
         [SerializeField] float m_ScaleFactor = 1f;
 
-        public RenderMode renderMode => m_RenderMode;
         public Camera worldCamera => m_Camera;
         public float scaleFactor { get => m_ScaleFactor; set { m_ScaleFactor = value > 0 ? value : 1f; UpdateRootSize(); } }
         public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
@@ -21,7 +17,7 @@ namespace UnityEngine
 
         internal void UpdateRootSize()
         {
-            if (m_RenderMode == RenderMode.WorldSpace || !isRootCanvas || !(transform is RectTransform rt)) return;
+            if (!isRootCanvas || !(transform is RectTransform rt)) return;
             rt.sizeDelta = new Vector2(Screen.width / m_ScaleFactor, Screen.height / m_ScaleFactor);
         }
     }
@@ -47,7 +43,7 @@ namespace UnityEngine.UI
         protected virtual void Handle()
         {
             var canvas = GetComponent<Canvas>();
-            if (canvas == null || !canvas.isRootCanvas || canvas.renderMode == RenderMode.WorldSpace) return;
+            if (canvas == null || !canvas.isRootCanvas) return;
             float f = 1f;
             if (m_UiScaleMode == ScaleMode.ScaleWithScreenSize && m_ReferenceResolution.x > 0 && m_ReferenceResolution.y > 0)
             {

@@ -1,44 +1,24 @@
 // Stand-in for Unity's UI graphics: Graphic, Image, RawImage, Text and VertexHelper (no renderer behind them).
-using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    /// <summary>The geometry a graphic would give a renderer; there is none, so it holds nothing.</summary>
     public class VertexHelper
     {
-        readonly List<Vector3> m_Positions = new List<Vector3>();
-        public int currentVertCount => m_Positions.Count;
-        public void Clear() => m_Positions.Clear();
-        internal void AddVert(Vector3 position) => m_Positions.Add(position);
+        public void Clear() { }
     }
 
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
-        [SerializeField] bool m_RaycastTarget = true;
 
-        public virtual Color color { get => m_Color; set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); } }
-        public virtual bool raycastTarget => m_RaycastTarget;
+        public virtual Color color { get => m_Color; set => m_Color = value; }
         public RectTransform rectTransform => transform as RectTransform;
-        /// <summary>True once geometry or material changed since the last rebuild (there is no renderer to rebuild for).</summary>
-        public bool isDirty { get; protected set; }
-
-        public virtual void SetAllDirty() { SetMaterialDirty(); SetVerticesDirty(); }
-        public virtual void SetMaterialDirty() { isDirty = true; }
-        public virtual void SetVerticesDirty() { isDirty = true; }
-
-        /// <summary>Builds the geometry for this graphic (what a canvas rebuild would draw).</summary>
-        public void Rebuild(VertexHelper vh) { OnPopulateMesh(vh); isDirty = false; }
-
-        protected virtual void OnPopulateMesh(VertexHelper vh)
-        {
-            vh.Clear();
-            Rect r = rectTransform != null ? rectTransform.rect : new Rect(0, 0, 0, 0);
-            vh.AddVert(new Vector3(r.xMin, r.yMin, 0));
-            vh.AddVert(new Vector3(r.xMin, r.yMax, 0));
-            vh.AddVert(new Vector3(r.xMax, r.yMax, 0));
-            vh.AddVert(new Vector3(r.xMax, r.yMin, 0));
-        }
+        /// <summary>No renderer redraws a graphic: these only give subclasses their places to hook in.</summary>
+        public virtual void SetMaterialDirty() { }
+        public virtual void SetVerticesDirty() { }
+        protected virtual void OnPopulateMesh(VertexHelper vh) { }
 
         /// <summary>No tweening without a renderer: the target colour is applied at once (alpha kept unless useAlpha).</summary>
         public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
@@ -60,7 +40,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] Sprite m_Sprite;
 
-        public Sprite sprite { get => m_Sprite; set { if (m_Sprite == value) return; m_Sprite = value; SetAllDirty(); } }
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
 
         /// <summary>Sizes the rect to the sprite's pixel size.</summary>
         public void SetNativeSize()
@@ -74,7 +54,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] Texture m_Texture;
 
-        public Texture texture { get => m_Texture; set { if (m_Texture == value) return; m_Texture = value; SetAllDirty(); } }
+        public Texture texture { get => m_Texture; set => m_Texture = value; }
 
         /// <summary>Sizes the rect to the texture's pixel size.</summary>
         public void SetNativeSize()
@@ -90,9 +70,9 @@ namespace UnityEngine.UI
         [SerializeField] Font m_Font;
         [SerializeField] int m_FontSize = 14;
 
-        public virtual string text { get => m_Text; set { value ??= string.Empty; if (m_Text == value) return; m_Text = value; SetVerticesDirty(); } }
-        public Font font { get => m_Font; set { if (m_Font == value) return; m_Font = value; SetAllDirty(); } }
-        public int fontSize { get => m_FontSize; set { if (m_FontSize == value) return; m_FontSize = value; SetVerticesDirty(); } }
+        public virtual string text { get => m_Text; set => m_Text = value ?? string.Empty; }
+        public Font font { get => m_Font; set => m_Font = value; }
+        public int fontSize { get => m_FontSize; set => m_FontSize = value; }
     }
 }
 

@@ -171,7 +171,8 @@ namespace Game.Tests
             m.muteToggle.isOn = true;
             m.MusicToggleClicked();
             Assert.Equal(0.7f, PlayerPrefs.GetFloat("VolumeMusic"));
-            Assert.Contains(Dialog().GetComponentsInChildren<Text>(), t => t.text == LocalisationManager.Instance.GetText("CheckIfMute"));
+            var texts = Dialog().GetComponentsInChildren<Text>().Select(t => t.text);
+            Assert.Equal(new[] { "CheckIfMute", "RENNOTIA/RedemptionConfirm" }.Select(LocalisationManager.Instance.GetText), texts);
 
             m.OnPrivacyPolicy();
             Assert.True(SGUIBase<UIParentalLock>.Visible);

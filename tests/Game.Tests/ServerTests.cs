@@ -90,21 +90,46 @@ namespace Game.Tests
             Assert.Single(Logs("login"));
         }
 
-        [Fact]
-        public void Job10_OfflineLoginTimesSavedOnQuitAndPostedOnNextStart()
+        /// <summary>Starts offline, logs in (and installs), quits and restarts the engine.</summary>
+        static void OfflineStartAndQuit()
         {
             Player.Settings.Online = false;
             SGSingleton<SGServer>.Get.SendLog(LogSave.LOGIN);
             SGSingleton<SGServer>.Get.SendLog(LogSave.INSTALL, "w");
             Player.Quit();
             Player.Reset();
+        }
+
+        void AssertOneLoginLogOfSavedTimes(int times)
+        {
+            Assert.True(RunUntil(() => server.Logs.Count == 1));
+            var log = server.Logs.Single();
+            Assert.Equal(("login", times, 0), (log.Title, log.Data["savetime"].Count(), Extra(log).Count));
+            Assert.Equal(string.Empty, PlayerPrefs.GetString("RENNOTIA.MemberData.LogSave"));
+        }
+
+        [Fact]
+        public void Job10_OfflineLoginTimesSavedOnQuitAndPostedOnNextStart()
+        {
+            OfflineStartAndQuit();
             Player.Settings.Online = true;
             Assert.Empty(server.Requests);
             Boot();
-            Assert.True(RunUntil(() => server.Logs.Count == 1));
-            var log = server.Logs.Single();
-            Assert.Equal(("login", 1, 0), (log.Title, log.Data["savetime"].Count(), Extra(log).Count));
-            Assert.Equal(string.Empty, PlayerPrefs.GetString("RENNOTIA.MemberData.LogSave"));
+            AssertOneLoginLogOfSavedTimes(1);
+        }
+
+        [Fact]
+        public void Job10_OfflineLoginTimesPostedWhenTheGameRegainsFocusOnline()
+        {
+            OfflineStartAndQuit();
+            OfflineStartAndQuit();
+            SGSingleton<SGServer>.Get.SendLog(LogSave.LOGIN);
+            Player.Run(0.5f);
+            Player.Settings.Online = true;
+            Assert.Empty(server.Requests);
+            Player.Focus(true);
+            AssertOneLoginLogOfSavedTimes(3);
+            Assert.Null(Get<SGServerHandler>(SGSingleton<SGServer>.Get, "serverHandler").oldLogs_saved);
         }
 
         [Fact]

@@ -90,6 +90,8 @@ namespace UnityEngine.StandIn
             PlayerPrefs.Save();
         }
 
+        public static void Focus(bool hasFocus) => Lifecycle.Broadcast("OnApplicationFocus", new object[] { hasFocus }, false);
+
         // For tests: destroys every object now and puts the engine back to its starting state.
         public static void Reset()
         {

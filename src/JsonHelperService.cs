@@ -54,9 +54,11 @@ public class ForceJSONSerializePrivatesResolver : DefaultContractResolver
             jsonProperties.Add(base. CreateProperty(fi, memberSerialization));
         }
 
-        // Forced on so that private setters and read-only members are filled in during
-        // deserialization.
+        // Forced on so that private setters and read-only fields are filled in during
+        // deserialization; a property with no setter at all stays unwritten.
         jsonProperties.ForEach(p => { p.Writable = true; p.Readable = true; });
+        for (int i = 0; i < pis.Length; i++)
+            jsonProperties[i].Writable = pis[i].CanWrite;
 
         return jsonProperties;
     }

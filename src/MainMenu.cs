@@ -331,6 +331,7 @@ public class MainMenu : MonoBehaviour
     {
         RedemptionHandler.OpenPanel(true);
         MainMenuPanel.SetActive(false);
+        IAPManager.Instance.OnUnlockedFreemium -= OnFade;
         IAPManager.Instance.OnUnlockedFreemium += OnFade;
     }
 

@@ -19,6 +19,11 @@ public class RainfallBehaviour : MonoBehaviour
         m_weatherManager.StateChanged += SetState;
     }
 
+    private void OnDestroy()
+    {
+        m_weatherManager.StateChanged -= SetState;
+    }
+
     void SetState(WeatherState state)
     {
         switch(state)

@@ -106,9 +106,9 @@ public class SGActivityView : MonoBehaviour
             }
         }
 
-        // If every activity has been seen, or the list is empty, falls back to tab 0; this needs
-        // at least one toggle assigned.
-        if (isHasUnLook == false)
+        // If every activity has been seen, falls back to tab 0; this needs at least one toggle
+        // assigned. An empty list leaves the panel without an activity shown.
+        if (isHasUnLook == false && ACTIVITY_COUNT > 0)
         {
             SGActivityToggle tmpActivity = mActivityToggles[0];
             tmpActivity.OnChangeState(true);

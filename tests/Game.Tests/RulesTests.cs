@@ -110,6 +110,7 @@ namespace Game.Tests
             Assert.Equal(5, h.Count);
             Assert.Equal("default", h.GetName());
             Assert.Equal("x", JsonConvertWrapper.DeserializeObject<Hidden>("{\"Name\": \"x\"}").GetName());
+            Assert.Equal(7, JsonConvertWrapper.DeserializeObject<Hidden>("{\"count\": 7, \"Count\": 7}").Count);
         }
 
         [Fact]

@@ -167,6 +167,10 @@ namespace Game.Tests
             PlayerPrefs.SetString(SgidKey, "a000000042");
             PlayerPrefs.SetInt("SGShowNotice", 1);
             var data = Singleton<SGActivityGameData>.Instance;
+            var empty = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/SGActivityPanel")).GetComponent<SGActivityView>();
+            empty.SGActivityButton = new GameObject("ActivityButton");
+            empty.ShowView();
+            Assert.True(empty.gameObject.activeSelf && data.ActivityList.Count == 0);
             var s = Boot();
             Assert.StartsWith("t", Sgid);
             Assert.Equal(server.IssuedSgids, new[] { Sgid });

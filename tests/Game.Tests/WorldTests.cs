@@ -226,6 +226,10 @@ public class WorldTests : TestBase
         Assert.True(ps.isPlaying);
         weather.State = WeatherState.Sun;
         Assert.False(ps.isPlaying);
+        UnityEngine.Object.Destroy(rain.gameObject);
+        Tick();
+        weather.State = WeatherState.Rain;
+        Assert.False(ps.isPlaying);
     }
 
     [Fact]

@@ -69,7 +69,7 @@ public class NavigatorBehaviour : MonoBehaviour
 
     public virtual void Move(Vector3 destination, bool userInput)
     {
-        // Without a CharacterMovementManager in the scene, single-destination moves are ignored.
+        // Without a CharacterMovementManager in the scene, moves are ignored.
         if (!CanMove() || m_movementManager == null)
             return;
 
@@ -108,6 +108,9 @@ public class NavigatorBehaviour : MonoBehaviour
     // Move along pathway.
     public virtual void Move( Vector3[] waypoints )
     {
+        if (!CanMove() || m_movementManager == null)
+            return;
+
         for (var i = 0; i < waypoints.Length; i++)
             Debug.DrawLine(waypoints[i], waypoints[i] + Vector3.up, Color.cyan, 3);
 

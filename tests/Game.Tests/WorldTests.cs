@@ -67,6 +67,7 @@ public class WorldTests : TestBase
         var log = new List<(string, Vector3, bool)>();
         var nav = Walker(log);
         nav.Move(new Vector3(0, 0, 9), true);
+        nav.Move(new[] { new Vector3(0, 0, 9) });
         Assert.False(nav.Moving);
         Tick();
         nav.speedWalking = 6;

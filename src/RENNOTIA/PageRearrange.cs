@@ -55,7 +55,7 @@ namespace RENNOTIA
             //the RectBGs is from Tittle to BG.
             if (TitleBars != null && RectBGs != null && ImageBGs != null && TopItems != null 
                 && TitleBars.Length == RectBGs.Length && RectBGs.Length == ImageBGs.Length && ImageBGs.Length == TopItems.Length
-                && TitleBars.Length > 1)
+                && TitleBars.Length > 0)
             {
                 if (Mode == RearrangeMode.Vertical)
                 {

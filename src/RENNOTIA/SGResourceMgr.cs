@@ -29,7 +29,7 @@ namespace RENNOTIA
 			if (!DUIPrefab.ContainsKey(name))
 			{
 				// A second LoadUI for the same name before the first one finishes starts another
-				// coroutine. When both complete, Dictionary.Add throws on the duplicate key. Only
+				// coroutine, which stores the same prefab again and runs its own callback. Only
 				// the latest coroutine is tracked for StopLoadUI.
 				mTempCoroutine = StartCoroutine (asyncLoadUI (name, callback));
 			}
@@ -53,7 +53,7 @@ namespace RENNOTIA
 			// A missing asset, or one that is not a GameObject, gets cached as null. Later calls
 			// then hit the cache and get no prefab.
 			GameObject obj = request.asset as GameObject;
-			DUIPrefab.Add (name, obj);
+			DUIPrefab[name] = obj;
 			if (callback != null) {
 				callback ();
 			}

@@ -59,6 +59,10 @@ namespace RENNOTIA
             {
                 mComponent.PictureFrame.localScale = Vector3.one * 0.66f;
             }
+            else
+            {
+                mComponent.PictureFrame.localScale = Vector3.one;
+            }
 
             //  生成照片并且保存
             DateTime now = new DateTime();

@@ -166,6 +166,9 @@ namespace RENNOTIA
             {
                 Action action = () =>
                 {
+                    // An earlier queued post has already sent the saved times.
+                    if (oldLogs_saved == null)
+                        return;
                     // The saved times are sent, then cleared and the holder dropped, without
                     // waiting for the post's result; a failed post loses them.
                     logService.PostOldLogSave(_info, oldLogs_saved.GetAllTime());
@@ -316,14 +319,14 @@ namespace RENNOTIA
             long time_Stamp = (long)(DateTime.Now - start).TotalMilliseconds; // 相差總毫秒數
 
             //轉成台灣時間 UTC+8
-            int timezone = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).Hours;
+            double timezone = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).TotalHours;
 
             // Shifts the stamp to UTC+8. Example: at UTC+0, addtime = -8, so 8 × 3,600,000 =
-            // 28,800,000 ms are added. Only whole hours count, so a +5:30 offset is treated as +5.
+            // 28,800,000 ms are added; a +5:30 offset gives addtime = -2.5.
             if (timezone != 8)
             {
-                int addtime = timezone - 8;
-                time_Stamp -= addtime * 60 * 60 * 1000;
+                double addtime = timezone - 8;
+                time_Stamp -= (long)(addtime * 60 * 60 * 1000);
             }
 
             return time_Stamp.ToString();
@@ -957,9 +960,7 @@ namespace RENNOTIA
 
                 if (ok && !string.IsNullOrEmpty(www.downloadHandler.text))
                 {
-                    // Both are plain substring checks on the raw text, not a parse of an "open"
-                    // field.
-                    if (www.downloadHandler.text.Contains("open") && www.downloadHandler.text.Contains("1"))
+                    if (Newtonsoft.Json.Linq.JObject.Parse(www.downloadHandler.text).Value<string>("open") == "1")
                     {
                         SGSingleton<SGServer>.Get.OpenRedemptionCode();
                     }

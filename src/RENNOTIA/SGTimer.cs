@@ -290,7 +290,7 @@ namespace RENNOTIA
         public void SetRestTime()
         {
             //遊玩時間為零關閉計時器
-            if (SGTimeData.RestTime.NowTimeControl.PlayTime.Minutes == 0)
+            if (SGTimeData.RestTime.NowTimeControl.PlayTime.TotalMinutes == 0)
             {
                 return;
             }

@@ -63,10 +63,9 @@ namespace RENNOTIA {
 							SGData.Token = rsp.Data.Token;
 							SGData.KidIndex = rsp.Data.KidIndex;
 							SGData.KidFace = rsp.Data.KidFace;
-							// KidName is set only when KidIndex is below the child count,
-							// otherwise the old name is kept. A negative KidIndex would still
-							// throw, and the outer catch would swallow it.
-							if (rsp.Data.Children != null && rsp.Data.KidIndex < rsp.Data.Children.Count) {
+							// KidName is set only when KidIndex is a child's index, otherwise
+							// the old name is kept.
+							if (rsp.Data.Children != null && rsp.Data.KidIndex >= 0 && rsp.Data.KidIndex < rsp.Data.Children.Count) {
 								SGData.KidName = rsp.Data.Children[rsp.Data.KidIndex].Name;
 							}
 							SGUAccount acc = new SGUAccount();
@@ -84,7 +83,7 @@ namespace RENNOTIA {
 						if (rsp.Data != null) {
 							SGData.KidFace = rsp.Data.KidFace;
 							SGData.KidIndex = rsp.Data.KidIndex;
-							if (rsp.Data.Children != null && rsp.Data.KidIndex < rsp.Data.Children.Count) {
+							if (rsp.Data.Children != null && rsp.Data.KidIndex >= 0 && rsp.Data.KidIndex < rsp.Data.Children.Count) {
 								SGData.KidName = rsp.Data.Children[rsp.Data.KidIndex].Name;
 							}
 							SGUExtMethodResult extMethodResult = new SGUExtMethodResult();

@@ -93,11 +93,12 @@ namespace RENNOTIA
         /// <summary>
         /// The short delay lets the pressed color show before the check; real time, as the settings dialog that opens the gate pauses the game.
         /// </summary>
-        private IEnumerator waitCheckResult()
+        private IEnumerator waitCheckResult(int index)
         {
             yield return new WaitForSecondsRealtime(0.2f);
-            // A wrong tap reshuffles and restarts from the first digit.
-            if (randomNumbers[numIndex] == selectedIndex)
+            // A wrong tap reshuffles and restarts from the first digit; each check reads its own
+            // tap, so quick taps are judged in order.
+            if (randomNumbers[numIndex] == index)
             {
                 numIndex++;
                 if (numIndex >= 3)
@@ -155,7 +156,7 @@ namespace RENNOTIA
             selectedIndex = index;
             mComponent.ButtonNumbers[index].enabled = false;
             SetButtonColor(mComponent.ButtonNumbers[index], colorNumberSelect);
-            StartCoroutine(waitCheckResult());
+            StartCoroutine(waitCheckResult(index));
         }
         #endregion
     }

@@ -96,6 +96,10 @@ namespace Game.Tests
         [Fact] // job 9
         public void PlayTimeEndLocksWithACountdownAndTheGateOpensTheCenterOrUnlocks()
         {
+            Fresh(60);
+            Timer.SetRestTimer();
+            Assert.True(Timer.IsInvoking("onPlayTimeEnd"));
+            Timer.StopAllTimer();
             var tc = Fresh();
             tc.RemainPlayTime = TimeSpan.FromSeconds(0.5);
             Timer.SetRestTimer();

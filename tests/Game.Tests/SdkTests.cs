@@ -281,10 +281,12 @@ namespace Game.Tests
             Assert.Equal((0, "g", "Ann"), (SGData.KidIndex, SGData.KidFace, SGData.KidName));
             cb.OnMessage(Msg(1501, "", new { KidIndex = 5, KidFace = "h", Children = kids }));
             Assert.Equal((5, "h", "Ann"), (SGData.KidIndex, SGData.KidFace, SGData.KidName));
+            cb.OnMessage(Msg(201, "", new { OpenID = "o2", Token = "t", KidIndex = -1, Children = kids }));
+            Assert.Equal(("o2", -1, "Ann"), (rec.Account.OpenID, SGData.KidIndex, SGData.KidName));
             cb.OnMessage(Msg(1601));
             Assert.Equal(("", "", "", 0, "t", "Ann"), (SGData.OpenID, SGData.SessionID, SGData.KidFace, SGData.KidIndex, SGData.Token, SGData.KidName));
             Assert.Equal(new[] { "Init RESULT_OK", "Login RESULT_OK",
-                "Ext RESULT_OK changeChildData 0 ", "Ext RESULT_OK changeChildData 0 ", "Logout RESULT_OK" }, rec.Calls);
+                "Ext RESULT_OK changeChildData 0 ", "Ext RESULT_OK changeChildData 0 ", "Login RESULT_OK", "Logout RESULT_OK" }, rec.Calls);
 
             // OnLogin's text form: the session sits between ",session=" and ",uid=".
             cb.OnLogin(Newtonsoft.Json.JsonConvert.SerializeObject(new { Code = 0, Data = new { OpenID = "x", RecoverToken = "r", ChannelParam_SG_GameKey = "k", ChannelLoginExtention = "a=1,session=S1,uid=9" } }));

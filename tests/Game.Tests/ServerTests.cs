@@ -114,8 +114,16 @@ namespace Game.Tests
             OfflineStartAndQuit();
             Player.Settings.Online = true;
             Assert.Empty(server.Requests);
+            var errors = new List<string>();
+            Application.LogCallback onLog = (m, _, t) => { if (t == LogType.Exception) errors.Add(m); };
+            Application.logMessageReceived += onLog;
+            _ = SGSingleton<SGServer>.Get;
+            Player.Tick(1f / 30);
+            Player.Focus(true); // gains focus before its sgid arrives
             Boot();
             AssertOneLoginLogOfSavedTimes(1);
+            Application.logMessageReceived -= onLog;
+            Assert.Empty(errors);
         }
 
         [Fact]

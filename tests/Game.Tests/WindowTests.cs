@@ -82,7 +82,10 @@ namespace Game.Tests
         [Fact] // job 7
         public void ParentalGateRunsTheActionAfterTheThreeAskedDigits()
         {
-            int done = 0;
+            int done = 0, loaded = 0;
+            UISingleton<SGResourceMgr>.Get.LoadUI("UIUserCenter", () => loaded++);
+            UISingleton<SGResourceMgr>.Get.LoadUI("UIUserCenter", () => loaded++);
+            Assert.True(RunUntil(() => loaded == 2));
             UIParentalLock.Get.Unlock(EParentalLockKind.Default, () => done++);
             var c = UIParentalLock.Get.GetComponent<UIParentalLockComponent>();
             var asked = AskedDigits(c);
@@ -96,6 +99,15 @@ namespace Game.Tests
             Tap(c, asked[2]);
             Assert.Equal(1, done);
             Assert.False(UIParentalLock.Visible);
+
+            // unlocked again: a new gate, tapped faster than each check's delay
+            UIParentalLock.Get.Unlock(EParentalLockKind.Default, () => done++);
+            c = UIParentalLock.Get.GetComponent<UIParentalLockComponent>();
+            asked = AskedDigits(c);
+            c.ButtonNumbers[asked[0]].onClick.Invoke();
+            c.ButtonNumbers[asked[1]].onClick.Invoke();
+            Tap(c, asked[2]);
+            Assert.Equal(2, done);
         }
 
         [Fact] // job 15

@@ -13,7 +13,6 @@ namespace RENNOTIA
         private UIParentalLockComponent mComponent;
         private int[] randomNumbers = new int[10];
         private int numIndex;
-        private int selectedIndex;
         private EParentalLockKind mKind;
         private UnityAction mCorrectAction;
 
@@ -153,7 +152,6 @@ namespace RENNOTIA
 
         public void OnNumber(int index)
         {
-            selectedIndex = index;
             mComponent.ButtonNumbers[index].enabled = false;
             SetButtonColor(mComponent.ButtonNumbers[index], colorNumberSelect);
             StartCoroutine(waitCheckResult(index));

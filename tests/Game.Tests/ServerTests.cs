@@ -169,15 +169,22 @@ namespace Game.Tests
             Assert.True(RunUntil(() => restores().Count == 2 && Sgid == first));
         }
 
+        /// <summary>The events panel made from its prefab and shown from its entry button.</summary>
+        static SGActivityView ShownActivityPanel()
+        {
+            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/SGActivityPanel")).GetComponent<SGActivityView>();
+            view.SGActivityButton = new GameObject("ActivityButton");
+            view.ShowView();
+            return view;
+        }
+
         [Fact]
         public void Job12_VersionInfoFillsActivitiesEventsPanelPosterAndPaintingPicture()
         {
             PlayerPrefs.SetString(SgidKey, "a000000042");
             PlayerPrefs.SetInt("SGShowNotice", 1);
             var data = Singleton<SGActivityGameData>.Instance;
-            var empty = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/SGActivityPanel")).GetComponent<SGActivityView>();
-            empty.SGActivityButton = new GameObject("ActivityButton");
-            empty.ShowView();
+            var empty = ShownActivityPanel();
             Assert.True(empty.gameObject.activeSelf && data.ActivityList.Count == 0);
             var s = Boot();
             Assert.StartsWith("t", Sgid);
@@ -269,9 +276,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => page.isDone));
             Assert.Contains("player " + Sgid, page.text);
 
-            var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/SGActivityPanel")).GetComponent<SGActivityView>();
-            view.SGActivityButton = new GameObject("ActivityButton");
-            view.ShowView();
+            var view = ShownActivityPanel();
             view.OnView();
             Assert.Equal("https://testrelay.playhub.example:16889/activity?" + q + "&actid=1002", SGAndroidUtilAgent.LastUrl);
 

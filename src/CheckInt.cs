@@ -12,15 +12,15 @@ public class CheckInt : CheckExpression
     /// </summary>
     public override bool Evaluate(UnlockManager manager)
     {
-        var uv = manager.GetInt32(Key);
+        var storedValue = manager.GetInt32(Key);
         switch (Operator)
         {
             case ExpressionOp.Greater:
-                return InvertValue(uv > Value);
+                return InvertValue(storedValue > Value);
             case ExpressionOp.Equal:
-                return InvertValue(uv == Value);
+                return InvertValue(storedValue == Value);
             case ExpressionOp.Less:
-                return InvertValue(uv < Value);
+                return InvertValue(storedValue < Value);
             default:
                 return false;
         }

@@ -8,8 +8,8 @@ public class CheckKeyHasValue : CheckExpression
     /// </summary>
     public override bool Evaluate(UnlockManager manager)
     {
-		var key = manager.GetString(Key);
-		var ret = !string.IsNullOrEmpty(key);
+		var value = manager.GetString(Key);
+		var ret = !string.IsNullOrEmpty(value);
 		return InvertValue(ret);
 	}
 }

@@ -29,12 +29,12 @@ public class EaselViewLayout : MonoBehaviour
     {
         // Corners come back in order bottom-left, top-left, top-right, bottom-right, so index 0 is
         // the left edge and 2 is the right edge.
-        Vector3[] clickers = center.GetScreenCorners(mainCamera);
+        Vector3[] corners = center.GetScreenCorners(mainCamera);
         
-        LayoutLeft(clickers[0].x / Screen.width);
+        LayoutLeft(corners[0].x / Screen.width);
         // The right panel starts 10 pixels past the center's right edge; on a 1000-pixel screen
         // that is 0.01 of the width.
-        LayoutRight((clickers[2].x + 10) / Screen.width);
+        LayoutRight((corners[2].x + 10) / Screen.width);
     }
 
     void LayoutLeft(float w)

@@ -32,8 +32,6 @@ public static class JsonConvertWrapper
 /// </summary>
 public class ForceJSONSerializePrivatesResolver : DefaultContractResolver
 {
-    static Action<JsonProperty> uo;
-
     protected override System.Collections.Generic.IList<Newtonsoft.Json.Serialization.JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
     {
         // Only members declared on or inherited by this type as instance members; statics are

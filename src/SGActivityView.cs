@@ -98,9 +98,9 @@ public class SGActivityView : MonoBehaviour
             if (Singleton<SGActivityGameData>.Instance.ActivityList[i].LookActivity == false)
             {
                 isHasUnLook = true;
-                SGActivityToggle tmpPoster = mActivityToggles[i];
-                tmpPoster.OnChangeState(true);
-                tmpPoster.SGToggle.isOn = true;
+                SGActivityToggle unseenToggle = mActivityToggles[i];
+                unseenToggle.OnChangeState(true);
+                unseenToggle.SGToggle.isOn = true;
                 setActivity(i);
                 break;
             }
@@ -110,9 +110,9 @@ public class SGActivityView : MonoBehaviour
         // assigned. An empty list leaves the panel without an activity shown.
         if (isHasUnLook == false && ACTIVITY_COUNT > 0)
         {
-            SGActivityToggle tmpActivity = mActivityToggles[0];
-            tmpActivity.OnChangeState(true);
-            tmpActivity.SGToggle.isOn = true;
+            SGActivityToggle firstToggle = mActivityToggles[0];
+            firstToggle.OnChangeState(true);
+            firstToggle.SGToggle.isOn = true;
             setActivity(0);
         }
 

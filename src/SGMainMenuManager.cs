@@ -66,7 +66,7 @@ public class SGMainMenuManager : MonoBehaviour
         var activityPanelPrefab = Resources.Load<GameObject>(sgActivityViewPrefabName);
         // The panel is parented to the canvas. The button is moved to the last sibling so it draws
         // above the panel.
-        var activityPanel = Instantiate(activityPanelPrefab, canvas.transform) as GameObject;
+        var activityPanel = Instantiate(activityPanelPrefab, canvas.transform);
         activityPanel.name = "SGActivityPanel";
         sgActivityView = activityPanel.GetComponent<SGActivityView>();
         sgActivityView.SGActivityButton = SGActivityButton;

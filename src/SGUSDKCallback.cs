@@ -651,7 +651,7 @@ public class SGUSDKCallback : SGSingleton<SGUSDKCallback>, SGUCallbackEntity
     public void OnProduct(SGUResult resultCode, SGUProduct product)
     {
         Debug.LogFormat("OnProduct, result:{0}, product.ID:{1}, product.ProductID:{2}", resultCode,
-            product != null ? (object)product.ID : null, product != null ? (object)product.ProductID : null);
+            product != null ? product.ID : null, product != null ? product.ProductID : null);
 
         if (resultCode == SGUResult.RESULT_ASYNC || resultCode == SGUResult.RESULT_FAIL)
         {
@@ -830,11 +830,8 @@ public class SGUSDKCallback : SGSingleton<SGUSDKCallback>, SGUCallbackEntity
                 StartCoroutine(
                     SGShare.DoScreenShotAction(EShareMessage.Painting, null, () =>
                 {
-                    string fromPath = string.Empty;
-                    string toPath = string.Empty;
-
-                    fromPath = Path.Combine(Application.persistentDataPath, string.Format("{0}.png", SCREENSHOT_FILENAME));
-                    toPath = Path.Combine(arg, string.Format("{0}.png", SCREENSHOT_FILENAME));
+                    string fromPath = Path.Combine(Application.persistentDataPath, string.Format("{0}.png", SCREENSHOT_FILENAME));
+                    string toPath = Path.Combine(arg, string.Format("{0}.png", SCREENSHOT_FILENAME));
 
                     try
                     {

@@ -18,10 +18,9 @@ namespace RENNOTIA
 
         IEnumerator StartDownload(string url)
         {
-            Texture2D tex;
             // The 4x4 size is a placeholder; LoadImageIntoTexture resizes the texture to the
             // downloaded image.
-            tex = new Texture2D(4, 4, TextureFormat.DXT1, false);
+            Texture2D tex = new Texture2D(4, 4, TextureFormat.DXT1, false);
 
             using (WWW www = new WWW(url))
             {

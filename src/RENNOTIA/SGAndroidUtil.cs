@@ -18,10 +18,9 @@ namespace RENNOTIA
             {
                 try
                 {
-                    string s = result;
                     if (mCallback != null)
                     {
-                        mCallback(s);
+                        mCallback(result);
                     }
                 }
                 catch (Exception)

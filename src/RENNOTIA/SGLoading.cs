@@ -37,7 +37,7 @@ namespace RENNOTIA
             if (mTimer <= 0)
             {
                 // This keeps being set each frame once time runs out, for as long as Update runs.
-                SGUIBase<SGLoading>.Visible = false;
+                Visible = false;
             }
         }
         public void SetAliveTime(float time)

@@ -174,7 +174,6 @@ namespace RENNOTIA
                 doUnlock();
             }
             );
-            return;
         }
     }
 }

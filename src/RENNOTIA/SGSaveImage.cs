@@ -18,14 +18,14 @@ namespace RENNOTIA
 
             // These static handlers outlive this window, so Destroy must remove them or a
             // destroyed instance keeps receiving events.
-            CaptureAndSaveEventListener.onError += new CaptureAndSaveEventListener.OnError(onError);
-            CaptureAndSaveEventListener.onSuccess += new CaptureAndSaveEventListener.OnSuccess(onSuccess);
+            CaptureAndSaveEventListener.onError += onError;
+            CaptureAndSaveEventListener.onSuccess += onSuccess;
         }
 
         protected override void Destroy()
         {
-            CaptureAndSaveEventListener.onError -= new CaptureAndSaveEventListener.OnError(onError);
-            CaptureAndSaveEventListener.onSuccess -= new CaptureAndSaveEventListener.OnSuccess(onSuccess);
+            CaptureAndSaveEventListener.onError -= onError;
+            CaptureAndSaveEventListener.onSuccess -= onSuccess;
             base.Destroy();
         }
 
@@ -65,8 +65,7 @@ namespace RENNOTIA
             }
 
             //  生成照片并且保存
-            DateTime now = new DateTime();
-            now = DateTime.Now;
+            DateTime now = DateTime.Now;
             // The name holds day, hour, minute and second only, so a save at the same time of day
             // in another month yields the same file name.
             string file = string.Format("Miffy{0}{1}{2}{3}.png", now.Day, now.Hour, now.Minute, now.Second);

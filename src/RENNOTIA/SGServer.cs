@@ -327,8 +327,8 @@ namespace RENNOTIA
 
             for (int i = 1; i < thisVer.Length; i++)
             {
-                int num = System.Convert.ToInt32(thisVer[i]);
-                versionStr += num.ToString("D2");
+                int versionPart = System.Convert.ToInt32(thisVer[i]);
+                versionStr += versionPart.ToString("D2");
             }
 
             return versionStr;

@@ -149,8 +149,7 @@ namespace RENNOTIA
         {
             // yyyyMMdd as an int, for example 20240315, is eight digits and fits in int.
             string date = DateTime.Now.ToString("yyyyMMdd");
-            int value = int.Parse(date);
-            return value;
+            return int.Parse(date);
         }
     }
 

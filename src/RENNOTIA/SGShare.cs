@@ -161,7 +161,7 @@ namespace RENNOTIA
         public static bool CheckShareKey(EShareMessage key)
         {
             //不開放成就分享功能
-            if(!RENNOTIA.SGShare.IsUseShare)
+            if(!SGShare.IsUseShare)
             {
                 return true;
             }
@@ -177,8 +177,7 @@ namespace RENNOTIA
 
         Texture2D getScreenShot()
         {
-            string path = string.Empty;
-            path = System.IO.Path.Combine(Application.persistentDataPath, string.Format("{0}.png", SCREENSHOT_FILENAME));
+            string path = System.IO.Path.Combine(Application.persistentDataPath, string.Format("{0}.png", SCREENSHOT_FILENAME));
             byte[] bytedata = System.IO.File.ReadAllBytes(path);
             // The initial size is replaced by LoadImage, which resizes to the PNG's dimensions.
             Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);

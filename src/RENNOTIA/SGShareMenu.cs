@@ -61,9 +61,8 @@ namespace RENNOTIA
         }
         private void onWaitGetFile()
         {
-            string path = string.Empty;
             // The path must match the name DoScreenShot uses when given "2".
-            path = System.IO.Path.Combine(Application.persistentDataPath, string.Format("{0}2.png", SGShare.SCREENSHOT_FILENAME));
+            string path = System.IO.Path.Combine(Application.persistentDataPath, string.Format("{0}2.png", SGShare.SCREENSHOT_FILENAME));
             Debug.LogFormat("OnShare: image path:{0}", path);
             if (File.Exists(path))
             {

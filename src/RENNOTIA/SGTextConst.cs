@@ -330,8 +330,7 @@ public static class SGTextConst
 
 	public static SystemLanguage GetSystemLanguage()
 	{
-		SystemLanguage language = Application.systemLanguage;
-		return language;
+		return Application.systemLanguage;
 	}
 
 	static ESGLanguage mLanguage = ESGLanguage.None;

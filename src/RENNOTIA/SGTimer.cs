@@ -35,8 +35,8 @@ namespace RENNOTIA
             DateTime RestStart = SGTimeData.RestTime.NowTimeControl.RestStart;
             DateTime NowTime = DateTime.Now;
 
-            int get_resting = DateTime.Compare(NowTime, RestStart);
-            if (get_resting < 0)
+            int nowGreaterRestStart = DateTime.Compare(NowTime, RestStart);
+            if (nowGreaterRestStart < 0)
             {
                 TimeSpan remainResting = RestStart.Subtract(NowTime);
                 SGTimeData.RestTime.NowTimeControl.RemainPlayTime = remainResting;
@@ -45,7 +45,7 @@ namespace RENNOTIA
                 SGTimeData.RestTime.NowTimeControl.RestStart = DateTime.Now.Add(remainResting);
                 SGTimeData.RestTime.NowTimeControl.RestEnd = SGTimeData.RestTime.NowTimeControl.RestStart.Add(SGTimeData.RestTime.NowTimeControl.RestTime);
             }
-            else if(get_resting >= 0 && DateTime.Compare(NowTime, SGTimeData.RestTime.NowTimeControl.RestEnd) < 0)
+            else if(nowGreaterRestStart >= 0 && DateTime.Compare(NowTime, SGTimeData.RestTime.NowTimeControl.RestEnd) < 0)
             {
                 // Quitting during a rest leaves no play time, so a relaunch before RestEnd still
                 // enforces the break.
@@ -78,8 +78,8 @@ namespace RENNOTIA
                         DateTime RestStart = SGTimeData.RestTime.NowTimeControl.RestStart;
                         DateTime NowTime = DateTime.Now;
 
-                        int n = NowTime.CompareTo(RestStart);
-                        if (n < 0)
+                        int nowGreaterRestStart = NowTime.CompareTo(RestStart);
+                        if (nowGreaterRestStart < 0)
                         {
                             TimeSpan remain_time = RestStart.Subtract(NowTime);
                             SGTimeData.RestTime.NowTimeControl.RemainPlayTime = remain_time;
@@ -154,19 +154,19 @@ namespace RENNOTIA
                     //Nowtime已過今日設定時間，確認是否需要將下次提醒時間設為明天
 
                     //明日日期
-                    DateTime todayStart = DateTime.Now.AddDays(1);
+                    DateTime tomorrow = DateTime.Now.AddDays(1);
                     //昨日日期
-                    DateTime yestStart = DateTime.Now.AddDays(-1);
+                    DateTime yesterday = DateTime.Now.AddDays(-1);
 
                     //判斷當前時間介於曆法上 昨日SleepStart & 今日SleepEnd 之間
-                    DateTime yestBegin = new DateTime(yestStart.Year, yestStart.Month, yestStart.Day, SleepStart.Hour, SleepStart.Minute, 0);
+                    DateTime yestBegin = new DateTime(yesterday.Year, yesterday.Month, yesterday.Day, SleepStart.Hour, SleepStart.Minute, 0);
                     // Covers a window that began yesterday evening and ends this morning, such as
                     // 21:00 to 07:00 at 02:00.
                     DateTime todayEnd = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, SleepEnd.Hour, SleepEnd.Minute, 0);
                     //判斷當前時間介於曆法上 今日SleepStart & 明日SleepEnd 之間
                     DateTime todayBegin = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, SleepStart.Hour, SleepStart.Minute, 0);
                     // Otherwise the next window starts today and ends tomorrow.
-                    DateTime tomorrowEnd = new DateTime(todayStart.Year, todayStart.Month, todayStart.Day, SleepEnd.Hour, SleepEnd.Minute, 0);
+                    DateTime tomorrowEnd = new DateTime(tomorrow.Year, tomorrow.Month, tomorrow.Day, SleepEnd.Hour, SleepEnd.Minute, 0);
                     // A window that ends on the day it starts (00:00 to 07:00) begins on the day it
                     // ends: today's is the one ending today, the next one begins tomorrow.
                     if (todayEnd.TimeOfDay > todayBegin.TimeOfDay)

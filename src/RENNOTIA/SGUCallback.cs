@@ -28,8 +28,7 @@ namespace RENNOTIA {
 		/// </summary>
 		private SGUCallbackJSON parseCallbackJSON(string text) {
 			try {
-				SGUCallbackJSON json = JsonConvertWrapper.DeserializeObject<SGUCallbackJSON>(text);
-				return json;
+				return JsonConvertWrapper.DeserializeObject<SGUCallbackJSON>(text);
 			} catch (Exception e) { 
 				Debug.Log(e.ToString());
 			}
@@ -138,8 +137,7 @@ namespace RENNOTIA {
 							// complete. For three products the results are OK, OK, ITEM_END. An
 							// empty list sends nothing.
 							if (productList.products != null && productList.products.Length > 0) {
-								int tempLen = productList.products.Length;
-								Debug.Log(tempLen.ToString());
+								Debug.Log(productList.products.Length.ToString());
 								for (int i = 0; i < productList.products.Length; i++) {
 									if (i < productList.products.Length - 1) {
 										entity.OnProduct(SGUResult.RESULT_OK, productList.products[i]);
@@ -355,18 +353,18 @@ namespace RENNOTIA {
 						List<object> children = json.Data["Children"] as List<object>;
 						foreach (object child in children) {
 							SGUChild iChild = new SGUChild();
-							Dictionary<string, object> child2 = child as Dictionary<string, object>;
-							if (child2.ContainsKey("Name")) {
-								iChild.Name = child2["Name"].ToString();
+							Dictionary<string, object> childData = child as Dictionary<string, object>;
+							if (childData.ContainsKey("Name")) {
+								iChild.Name = childData["Name"].ToString();
 							}
-							if (child2.ContainsKey("Sex")) {
-								iChild.Sex = child2["Sex"].ToString();
+							if (childData.ContainsKey("Sex")) {
+								iChild.Sex = childData["Sex"].ToString();
 							}
-							if (child2.ContainsKey("Face")) {
-								iChild.Face = child2["Face"].ToString();
+							if (childData.ContainsKey("Face")) {
+								iChild.Face = childData["Face"].ToString();
 							}
-							if (child2.ContainsKey("Birthday")) {
-								iChild.Birthday = child2["Birthday"].ToString();
+							if (childData.ContainsKey("Birthday")) {
+								iChild.Birthday = childData["Birthday"].ToString();
 							}
 							playerDetails.Children.Add(iChild);
 						}

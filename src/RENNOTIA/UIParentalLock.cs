@@ -86,7 +86,7 @@ namespace RENNOTIA
 
             // The format orders the arguments as first, second, the joining text, then the third
             // digit.
-            mComponent.TextQuestion.text = string.Format("{0}, {1} {3} {2}", SGTextConst.S(2120 + randomNumbers[0]), SGTextConst.S(2120 + randomNumbers[1]), SGTextConst.S(2120 + randomNumbers[2]), (SGTextConst.S(2113)));
+            mComponent.TextQuestion.text = string.Format("{0}, {1} {3} {2}", SGTextConst.S(2120 + randomNumbers[0]), SGTextConst.S(2120 + randomNumbers[1]), SGTextConst.S(2120 + randomNumbers[2]), SGTextConst.S(2113));
         }
 
         /// <summary>
